@@ -81,6 +81,11 @@ namespace GestioneAllegati
         private LogicImpostazioni logicUtils;
 
         /// <summary>
+        /// Sollevato quando una chiamata al cloud non va a buon fine
+        /// </summary>
+        public event EventHandler cloudError;
+
+        /// <summary>
         /// Costruttore :)
         /// </summary>
         public LogicCloud(DBConnectionParams pars, LogicImpostazioni imp)
@@ -192,6 +197,91 @@ namespace GestioneAllegati
                 logger.Error(e);
             }
 
+        }
+
+        /// <summary>
+        /// Imposto il medico titolare dello spazio cloud
+        /// </summary>
+        /// <param name="titolare"></param>
+        /// <returns>true se il titolare può usare il cloud</returns>
+        public bool setMedicoTitolare(IUser titolare)
+        {
+            if (logger.IsDebugEnabled)
+            {
+                logger.Debug("GestioneAllegati.LogicCloud.setMedicoTitolare");
+            }
+
+            this.medicoTitolare = titolare;
+            return this.syncroAbilitata && this.cloudEnabled && titolare != null && !string.IsNullOrEmpty(titolare.CodiceFiscale);
+        }
+
+        /// <summary>
+        /// Verifica se lo spazio web del medico esiste già
+        /// </summary>
+        /// <param name="user"></param>
+        public bool userFolderExists(IUser user)
+        {
+            if (logger.IsDebugEnabled)
+            {
+                logger.Debug("GestioneAllegati.LogicCloud.userFolderExists");
+            }
+
+            return this.libCloud != null && this.libCloud.UserFolderExists(user.CodiceFiscale);
+        }
+
+        /// <summary>
+        /// Crea lo spazio web del medico e imposta la sua user folder
+        /// </summary>
+        /// <param name="user"></param>
+        /// <param name="changeCloudStatus"></param>
+        public void CreateMetadata(IUser user, bool changeCloudStatus)
+        {
+            if (logger.IsDebugEnabled)
+            {
+                logger.Debug("GestioneAllegati.LogicCloud.CreateMetadata");
+            }
+
+            if (this.libCloud.CreateUserFolder(user.CodiceFiscale))
+            {
+                this.SetUserFolder(user, changeCloudStatus);
+            }
+            else
+            {
+                if (changeCloudStatus)
+                {
+                    this.cloudEnabled = false;
+                }
+                logger.Error("Errore cloud: " + this.getLastError());
+                this.OnCloudError();
+            }
+        }
+
+        /// <summary>
+        /// Disabilita il cloud
+        /// </summary>
+        public void DisableCloud()
+        {
+            this.cloudEnabled = false;
+        }
+
+        /// <summary>
+        /// Imposto la user folder del medico titolare
+        /// </summary>
+        /// <param name="changeCloudStatus"></param>
+        public string SetUserFolder(bool changeCloudStatus)
+        {
+            return this.SetUserFolder(this.medicoTitolare, changeCloudStatus);
+        }
+
+        /// <summary>
+        /// Notifica un errore del cloud
+        /// </summary>
+        private void OnCloudError()
+        {
+            if (cloudError != null)
+            {
+                cloudError(this, EventArgs.Empty);
+            }
         }
 
         /// <summary>

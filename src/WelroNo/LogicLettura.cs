@@ -1169,6 +1169,49 @@ using Beans.Interface;
         }
 
         /// <summary>
+        /// Recupera la lista "estesa" degli allegati non sincronizzati inseriti nell'intervallo di date.
+        /// </summary>
+        /// <param name="idMedico">ID Mw del medico</param>
+        /// <param name="da">Data di inizio (inclusa), null per nessun limite</param>
+        /// <param name="a">Data di fine (inclusa tutta la giornata), null per nessun limite</param>
+        /// <returns>Ritorna la lista "estesa" di allegati non sincronizzati nell'intervallo.</returns>
+        public List<Tipi.ExtendedAttachment> GetAllegatiNonSincronizzati(IIdMw idMedico, DateTime? da, DateTime? a)
+        {
+            if (logger.IsDebugEnabled)
+                logger.Debug("GestioneAllegati.LogicLettura.GetAllegatiNonSincronizzati");
+
+            List<Tipi.ExtendedAttachment> ret = new List<Tipi.ExtendedAttachment>();
+            try {
+                List<Allegato> allegati = this.GetAllegatiNonSincronizzati(idMedico);
+                if (allegati != null)
+                {
+                    string mainPath = logicUtils.GetMainPath();
+                    List<string> paths = logicUtils.SavedPaths();
+                    foreach (Allegato all in allegati)
+                    {
+                        if ((da == null || all.DataInserimento >= da.Value.Date) && (a == null || all.DataInserimento < a.Value.Date.AddDays(1)))
+                        {
+                            ret.Add(this.TrovaSuFileSystem(all, mainPath, paths));
+                        }
+                    }
+                }
+            } catch (Exception ex) {
+                logger.Error(ex);
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// Metodo per caricare l'istanza di ExtendedAttachment con il percorso su disco dell'allegato
+        /// </summary>
+        /// <param name="a">Istanza dell'allegato di Bridge</param>
+        /// <returns>Restituisce l'istanza di ExtendedAttachment</returns>
+        public Tipi.ExtendedAttachment getExtData(Allegato a)
+        {
+            return this.TrovaSuFileSystem(a, logicUtils.GetMainPath(), logicUtils.SavedPaths());
+        }
+
+        /// <summary>
         /// Recupera la lista di allegati non sincronizzati.
         /// </summary>
         /// <param name="codicePaziente">Codice MW del paziente</param>
@@ -1241,6 +1284,7 @@ using Beans.Interface;
                 List<Allegato> allegati = this.GetAllegatiNonSincronizzatiPaziente(codicePaziente);
                 if (allegati != null && allegati.Count > 0)
                 {
+                    Dictionary<string, Tipi.ExtendedAttachment> dictionary = new Dictionary<string, Tipi.ExtendedAttachment>();
                     foreach (Allegato a in allegati)
                     {
                         // Path di default
@@ -1249,7 +1293,6 @@ using Beans.Interface;
                         // detto di aver salvato il documento
                         List<string> paths = logicUtils.SavedPaths();
                         Tipi.ExtendedAttachment ext = this.TrovaSuFileSystem(a, mainPath, paths);
-                        Dictionary<string, Tipi.ExtendedAttachment> dictionary = new Dictionary<string, Tipi.ExtendedAttachment>();
                         if (this.CheckDictionaryDuplicati(dictionary, ext) == true)
                         {
                             ret.Add(ext);

@@ -160,6 +160,7 @@ namespace GestioneAllegati
             this.radioButtonAllegatoEsistente.Tag = "";
             this.radioButtonAllegatoEsistente.Text = "Allegato esistente";
             this.radioButtonAllegatoEsistente.UseVisualStyleBackColor = true;
+            this.radioButtonAllegatoEsistente.CheckedChanged += new System.EventHandler(this.radioButton_CheckedChanged);
             // 
             // radioButtonPiano
             // 
@@ -173,7 +174,7 @@ namespace GestioneAllegati
             this.radioButtonPiano.Text = "Piani terapeutici";
             this.radioButtonPiano.UseVisualStyleBackColor = true;
             this.radioButtonPiano.Visible = false;
-            this.radioButtonPiano.CheckedChanged += new System.EventHandler(this.radioButtonPiano_CheckedChanged);
+            this.radioButtonPiano.CheckedChanged += new System.EventHandler(this.radioButton_CheckedChanged);
             // 
             // radioButtonCertificato
             // 
@@ -316,6 +317,7 @@ namespace GestioneAllegati
             this.radioButtonConcessioni.Text = "Concessioni";
             this.radioButtonConcessioni.UseVisualStyleBackColor = true;
             this.radioButtonConcessioni.Visible = false;
+            this.radioButtonConcessioni.CheckedChanged += new System.EventHandler(this.radioButton_CheckedChanged);
             // 
             // frmLinkAllegato
             // 

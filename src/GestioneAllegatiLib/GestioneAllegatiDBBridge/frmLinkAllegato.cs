@@ -66,7 +66,7 @@ namespace GestioneAllegati
     {
         InitializeComponent();
         dataGridView1.AutoGenerateColumns = false;
-        riferimentoAllegato = RiferimentoAllegato.Allegato;
+        riferimentoAllegato = RiferimentoAllegato.allegati;
         codicePaziente = idPaziente;
         letturaDaDb = lettura;
         if (AllegatiUtils.VisualizzaConcessioni())
@@ -189,49 +189,49 @@ namespace GestioneAllegati
     	this.Cursor = Cursors.WaitCursor;
       if (radioButtonAllegato.Checked)
       {
-        riferimentoAllegato = RiferimentoAllegato.Allegato;
+        riferimentoAllegato = RiferimentoAllegato.allegati;
         textBoxSelezionato.Text = "Allegato al paziente";
         labelAvvisoNota.Visible = false;
         buttonAvanti.Enabled = true;
       }
       else if (radioButtonAccertamento.Checked)
       {
-        riferimentoAllegato = RiferimentoAllegato.Accertamento;
+        riferimentoAllegato = RiferimentoAllegato.accertamenti;
         textBoxSelezionato.Text = "Accertamento: ";
         labelAvvisoNota.Visible = true;
         buttonAvanti.Enabled = false;
       }
       else if (radioButtonCertificato.Checked)
       {
-        riferimentoAllegato = RiferimentoAllegato.Certificato;
+        riferimentoAllegato = RiferimentoAllegato.certificati;
         textBoxSelezionato.Text = "Certificato: ";
         labelAvvisoNota.Visible = true;
         buttonAvanti.Enabled = false;
       }
       else if (radioButtonProblema.Checked)
       {
-        riferimentoAllegato = RiferimentoAllegato.Problema;
+        riferimentoAllegato = RiferimentoAllegato.problemi;
         textBoxSelezionato.Text = "Problemi: ";
         labelAvvisoNota.Visible = true;
         buttonAvanti.Enabled = false;
       }
       else if(radioButtonPiano.Checked)
       {
-      	riferimentoAllegato = RiferimentoAllegato.PianoTerapeutico;
+      	riferimentoAllegato = RiferimentoAllegato.pianiterapeutici;
         textBoxSelezionato.Text = "Piani terapeutici: ";
         labelAvvisoNota.Visible = true;
         buttonAvanti.Enabled = false;
       }
         else if (radioButtonConcessioni.Checked)
         {
-            riferimentoAllegato = RiferimentoAllegato.Concessioni;
+            riferimentoAllegato = RiferimentoAllegato.concessioni;
             textBoxSelezionato.Text = "Autorizzazione: ";
             labelAvvisoNota.Visible = true;
             buttonAvanti.Enabled = false;
         }
         else if (radioButtonAllegatoEsistente.Checked)
         {
-            riferimentoAllegato = RiferimentoAllegato.Allegato;
+            riferimentoAllegato = RiferimentoAllegato.allegati;
             textBoxSelezionato.Text = "Allegato: ";
             labelAvvisoNota.Visible = true;
             buttonAvanti.Enabled = false;

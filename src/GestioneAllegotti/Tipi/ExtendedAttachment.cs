@@ -30,6 +30,10 @@ namespace GestioneAllegati.Tipi
             {
                 return all;
             }
+            set
+            {
+                all = value;
+            }
         }
         public TipiDiAllegato? Tipo
         {

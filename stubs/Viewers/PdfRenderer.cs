@@ -1,0 +1,126 @@
+// Stand-in for Millennium.PdfiumViewer, a PDF renderer: the control draws the text of the PDF's pages
+// (the strings of uncompressed content streams) and the search manager looks for text in it.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace Millennium.PdfiumViewer
+{
+    public class PdfRenderer : Control
+    {
+        private List<string> righe = new List<string>();
+        private int rotazione;
+
+        public PdfRenderer()
+        {
+            DoubleBuffered = true;
+            BackColor = Color.White;
+            Zoom = 100;
+        }
+
+        public float Zoom { get; set; }
+        public int Rotazione { get { return rotazione; } }
+        public string FileName { get; private set; }
+        public string Testo { get { return string.Join(Environment.NewLine, righe); } }
+        /// <summary>Riga evidenziata dalla ricerca, -1 se nessuna</summary>
+        public int RigaEvidenziata { get; set; }
+
+        public void Load(string path)
+        {
+            FileName = path;
+            rotazione = 0;
+            RigaEvidenziata = -1;
+            righe = new List<string>();
+            string raw = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(path));
+            foreach (Match m in Regex.Matches(raw, @"\((?<t>(?:\\.|[^\\)])*)\)\s*Tj"))
+            {
+                righe.Add(Regex.Unescape(m.Groups["t"].Value.Replace("\\(", "(").Replace("\\)", ")")));
+            }
+            Invalidate();
+        }
+
+        public void Ruota(int gradi)
+        {
+            rotazione = ((rotazione + gradi) % 360 + 360) % 360;
+            Invalidate();
+        }
+
+        internal List<string> Righe { get { return righe; } }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            float scala = Zoom / 100f;
+            e.Graphics.TranslateTransform(Width / 2f, Height / 2f);
+            e.Graphics.RotateTransform(rotazione);
+            e.Graphics.ScaleTransform(scala, scala);
+            e.Graphics.TranslateTransform(-Width / 2f, -Height / 2f);
+            using (Font f = new Font(FontFamily.GenericSansSerif, 11f))
+            {
+                for (int i = 0; i < righe.Count; i++)
+                {
+                    if (i == RigaEvidenziata)
+                    {
+                        e.Graphics.FillRectangle(Brushes.Yellow, 10, 10 + i * 20, Width - 20, 20);
+                    }
+                    e.Graphics.DrawString(righe[i], f, Brushes.Black, 10, 10 + i * 20);
+                }
+            }
+        }
+    }
+
+    public class PdfSearchManager
+    {
+        private readonly PdfRenderer renderer;
+        private List<int> risultati = new List<int>();
+        private int corrente = -1;
+
+        public PdfSearchManager(PdfRenderer renderer)
+        {
+            this.renderer = renderer;
+        }
+
+        public bool MatchCase { get; set; }
+        public bool MatchWholeWord { get; set; }
+        public bool HighlightAllMatches { get; set; }
+
+        /// <summary>Cerca il testo; vero se trovato, evidenziando la prima occorrenza</summary>
+        public bool Search(string testo)
+        {
+            risultati = new List<int>();
+            corrente = -1;
+            if (!string.IsNullOrEmpty(testo))
+            {
+                string pattern = MatchWholeWord ? @"\b" + Regex.Escape(testo) + @"\b" : Regex.Escape(testo);
+                RegexOptions opt = MatchCase ? RegexOptions.None : RegexOptions.IgnoreCase;
+                for (int i = 0; i < renderer.Righe.Count; i++)
+                {
+                    if (Regex.IsMatch(renderer.Righe[i], pattern, opt))
+                    {
+                        risultati.Add(i);
+                    }
+                }
+            }
+            return FindNext(true);
+        }
+
+        /// <summary>Passa all'occorrenza successiva (o precedente)</summary>
+        public bool FindNext(bool forward)
+        {
+            if (risultati.Count == 0)
+            {
+                renderer.RigaEvidenziata = -1;
+                renderer.Invalidate();
+                return false;
+            }
+            corrente = ((forward ? corrente + 1 : corrente - 1) % risultati.Count + risultati.Count) % risultati.Count;
+            renderer.RigaEvidenziata = risultati[corrente];
+            renderer.Invalidate();
+            return true;
+        }
+    }
+}

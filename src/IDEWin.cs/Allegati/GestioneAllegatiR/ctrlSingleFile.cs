@@ -34,8 +34,7 @@ namespace GestioneAllegati
                 Padding = new Padding(20, 0, 0, 0);
             }
             labelTitolo.Text = titolo;
-            labelTipo.Text = (att.Tipo.HasValue ? att.Tipo.Value.ToString() : "") + " - " + (att.FileSize / 1024.0).ToString("0.#") + " KB"
-                + (att.Duplicati.Count > 0 ? " (+" + att.Duplicati.Count + " duplicati)" : "");
+            labelTipo.Text = (att.Tipo.HasValue ? att.Tipo.Value.ToString() : "") + " - " + (att.FileSize / 1024.0).ToString("0.#") + " KB";
             if (idCloudPresente)
             {
                 labelCloud.Text = "Sul cloud";

@@ -10,16 +10,9 @@ namespace GestioneAllegati
     public partial class frmGestioneAllegati
     {
         private void ctrlAllegato_ReadAllegato(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void DoCloudActions() { throw new NotImplementedException(); }
-        private void PopolaListaAllegatiCloud(List<Allegato> lst) { throw new NotImplementedException(); }
-        private void CriptMassivoAllegati(List<ExtendedAttachment> allegati) { throw new NotImplementedException(); }
-        private bool UploadMassivoAllegati(List<ExtendedAttachment> allegati, LogicCloud cloud, ref string res, ref int cntInviati) { throw new NotImplementedException(); }
-        private void nuovoToolStripMenuItem_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void daSannerToolStripMenuItem_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripButtonStampa_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripButtonExport_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripApriDef_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void toolStripButtonInviaTuttiCloud_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripButtonZoomOut_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripButtonZoomIn_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripButtonActualSize_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
@@ -28,17 +21,9 @@ namespace GestioneAllegati
         private void toolStripButtonRuotaAntiorario_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripButtonButtonOrario_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void toolStripTextBoxZoom_KeyDown(object sender, KeyEventArgs e) { throw new NotImplementedException(); }
-        private void buttonSalvaNota_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void buttonDelete_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void buttonCollegaAcc_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void buttonUpload_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void buttonDownload_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void buttonCancellaSoloCloud_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void buttonVisualizzazioneCloud_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void buttonSearchPdf_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void buttonNextResult_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void copyToolStripMenuItem_Click(object sender, EventArgs e) { throw new NotImplementedException(); }
-        private void radioButtonFiltroCloud_CheckedChanged(object sender, EventArgs e) { throw new NotImplementedException(); }
         private void printDocument1_BeginPrint(object sender, PrintEventArgs e) { throw new NotImplementedException(); }
         private void printDocument1_PrintPage(object sender, PrintPageEventArgs e) { throw new NotImplementedException(); }
     }

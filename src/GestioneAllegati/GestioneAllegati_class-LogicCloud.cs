@@ -252,7 +252,6 @@ namespace GestioneAllegati
                     this.cloudEnabled = false;
                 }
                 logger.Error("Errore cloud: " + this.getLastError());
-                this.OnCloudError();
             }
         }
 
@@ -274,13 +273,26 @@ namespace GestioneAllegati
         }
 
         /// <summary>
+        /// Vero mentre si notifica un errore del cloud (chi gestisce l'evento può richiamare il cloud)
+        /// </summary>
+        private bool erroreInNotifica;
+
+        /// <summary>
         /// Notifica un errore del cloud
         /// </summary>
         private void OnCloudError()
         {
-            if (cloudError != null)
+            if (cloudError != null && !erroreInNotifica)
             {
-                cloudError(this, EventArgs.Empty);
+                erroreInNotifica = true;
+                try
+                {
+                    cloudError(this, EventArgs.Empty);
+                }
+                finally
+                {
+                    erroreInNotifica = false;
+                }
             }
         }
 
@@ -560,10 +572,35 @@ namespace GestioneAllegati
                 }
                 if (inviaAllegato)
                 {
+                    this.loggatoPaziente = paz;
                     doc = this.UploadDocument(strAllegato, id, nota, nomeConEstrensione, titolo, paz.IdMw.IdStr);
                 }
             }
             return doc;
+        }
+
+        /// <summary>
+        /// Memorizza nell'allegato l'id del suo documento sul cloud (null per toglierlo)
+        /// </summary>
+        /// <param name="attach"></param>
+        /// <param name="idCloud"></param>
+        internal bool AggiornaIdCloud(Allegato attach, string idCloud)
+        {
+            if (logger.IsDebugEnabled)
+            {
+                logger.Debug("GestioneAllegati.LogicCloud.AggiornaIdCloud");
+            }
+
+            bool result = false;
+            try
+            {
+                result = new MilleBridge.Adapter.AllegatiAdapter(this.parameters).AggiornaIdCloud(attach, idCloud);
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex);
+            }
+            return result;
         }
 
         /// <summary>
@@ -787,7 +824,9 @@ namespace GestioneAllegati
                 logger.Debug("GestioneAllegati.LogicCloud.getLastError");
             }
 
-            return this.libCloud.GetLastError(null);
+            string errore = this.libCloud.GetLastError(null);
+            this.OnCloudError();
+            return errore;
         }
 
         /// <summary>

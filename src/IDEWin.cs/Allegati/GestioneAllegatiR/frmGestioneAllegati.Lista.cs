@@ -95,13 +95,7 @@ namespace GestioneAllegati
         /// </summary>
         private void ApplicaFiltroData()
         {
-            allegatiFiltrati = null;
-            if (checkBoxDataApplica.Checked && allegati != null)
-            {
-                DateTime da = dateTimePickerDa.Value.Date;
-                DateTime a = dateTimePickerA.Value.Date.AddDays(1);
-                allegatiFiltrati = allegati.FindAll(x => x.DataVisualizzata >= da && x.DataVisualizzata < a);
-            }
+            FiltraAllegati();
             currentPage = 1;
             MostraListaAllegati();
         }

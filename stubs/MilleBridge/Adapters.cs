@@ -69,7 +69,7 @@ namespace MilleBridge.Adapter
         {
             if (string.IsNullOrEmpty(a.Id))
             {
-                a.Id = Db.Scalar(pars, "SELECT nextval('allegati_id_seq')::text").ToString();
+                a.Id = NuovoId();
             }
             a.Progressivo = (int)Db.Scalar(pars,
                 "INSERT INTO allegati (id, codice_paziente, userid, data_inserimento, nome_file, riferimento, annotazione, pagina, tipo, testo, titolo) " +
@@ -84,11 +84,17 @@ namespace MilleBridge.Adapter
             return Db.Execute(pars, "UPDATE allegati SET annotazione = @p1 WHERE progressivo = @p0", a.Progressivo, nota) == 1;
         }
 
-        public bool AggiornaRiferimento(Allegato a, string riferimento, string idElementoClinico)
+        /// <summary>Collega la riga all'elemento clinico (id vuoto: nuovo id dalla sequenza) come pagina indicata</summary>
+        public bool AggiornaRiferimento(Allegato a, string riferimento, string idElementoClinico, int pagina)
         {
+            if (string.IsNullOrEmpty(idElementoClinico))
+            {
+                idElementoClinico = NuovoId();
+            }
             a.Riferimento = riferimento;
             a.Id = idElementoClinico;
-            return Db.Execute(pars, "UPDATE allegati SET riferimento = @p1, id = @p2 WHERE progressivo = @p0", a.Progressivo, riferimento, idElementoClinico) == 1;
+            a.Pagina = pagina;
+            return Db.Execute(pars, "UPDATE allegati SET riferimento = @p1, id = @p2, pagina = @p3 WHERE progressivo = @p0", a.Progressivo, riferimento, idElementoClinico, pagina) == 1;
         }
 
         public bool AggiornaIdCloud(Allegato a, string idCloud)
@@ -100,6 +106,11 @@ namespace MilleBridge.Adapter
         public bool EliminaAllegato(Allegato a)
         {
             return Db.Execute(pars, "DELETE FROM allegati WHERE progressivo = @p0", a.Progressivo) == 1;
+        }
+
+        private string NuovoId()
+        {
+            return Db.Scalar(pars, "SELECT nextval('allegati_id_seq')::text").ToString();
         }
 
         private static Allegato Mappa(NpgsqlDataReader rd)
@@ -129,7 +140,7 @@ namespace MilleBridge.Adapter
 
         public List<Accertamento> GetAccertamenti(List<IIdMw> pazienti, string daData, string aData, string tipo, string stato, string idUtente, bool accertamenti, bool prescrizioni, bool soloAperti, bool soloChiusi)
         {
-            return Db.Query(pars, "SELECT * FROM cart_accert WHERE codice_paziente = ANY(@p0)", Mappa, pazienti.Select(p => p.IdStr).ToArray());
+            return Db.Query(pars, "SELECT * FROM cart_accert WHERE codice_paziente = ANY(@p0)", Mappa, (object)pazienti.Select(p => p.IdStr).ToArray());
         }
 
         public Accertamento GetAccertamentoByID(string id, string idPaziente)

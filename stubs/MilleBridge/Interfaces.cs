@@ -17,7 +17,7 @@ namespace MilleBridge.Adapter.Interface
         List<T> GetAllegatiNonSuCloud(IIdMw idMedico, IIdMw idPaziente);
         T InserisciAllegato(T allegato);
         bool AggiornaNota(T allegato, string nota);
-        bool AggiornaRiferimento(T allegato, string riferimento, string idElementoClinico);
+        bool AggiornaRiferimento(T allegato, string riferimento, string idElementoClinico, int pagina);
         bool AggiornaIdCloud(T allegato, string idCloud);
         bool EliminaAllegato(T allegato);
     }

@@ -143,7 +143,7 @@ namespace GestioneAllegati
       {
       	accSelezionato = null;
         certSelezionato = null;
-        certSelezionato = null;
+        problemaSelezionato = null;
         pianoSelezionato = (PianoTerapeutico)o;
         textBoxSelezionato.Text = "Piano terapeutico: " + pianoSelezionato.Nome;
         buttonAvanti.Enabled = true;
@@ -152,7 +152,7 @@ namespace GestioneAllegati
         {
             accSelezionato = null;
             certSelezionato = null;
-            certSelezionato = null;
+            problemaSelezionato = null;
             pianoSelezionato = null;
             concessioneSelezionata = (Concessione)o;
             if (concessioneSelezionata.Ppip != null)

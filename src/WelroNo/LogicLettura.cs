@@ -1208,6 +1208,8 @@ using Beans.Interface;
         /// <returns>Restituisce l'istanza di ExtendedAttachment</returns>
         public Tipi.ExtendedAttachment getExtData(Allegato a)
         {
+            if (logger.IsDebugEnabled)
+                logger.Debug("GestioneAllegati.LogicLettura.getExtData");
             return this.TrovaSuFileSystem(a, logicUtils.GetMainPath(), logicUtils.SavedPaths());
         }
 

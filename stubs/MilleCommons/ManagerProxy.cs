@@ -6,12 +6,15 @@ using Utility;
 
 namespace Eu.Dedalus.MilleCommons.Utility
 {
+    /// <summary>Accesso ai gestori di MilleCommons</summary>
     public class ManagerProxy
     {
         private static readonly ManagerProxy instance = new ManagerProxy();
 
+        /// <summary>Istanza unica</summary>
         public static ManagerProxy getInstance() { return instance; }
 
+        /// <summary>Proprietà di Millewin, sul database di MilleDbCnnString</summary>
         public PropertiesManager PropertiesManager { get; private set; }
 
         private ManagerProxy()
@@ -27,6 +30,7 @@ namespace Eu.Dedalus.MilleCommons.Utility
 
         internal PropertiesManager(DBConnectionParams pars) { this.pars = pars; }
 
+        /// <summary>Valore della proprietà, o defaultValue se non c'è</summary>
         public object getResourceForRegion(string region, string key, string defaultValue)
         {
             Proprieta p = MilleBridge.Db.Query(pars, "SELECT * FROM proprieta WHERE regione = @p0 AND chiave = @p1",
@@ -34,6 +38,7 @@ namespace Eu.Dedalus.MilleCommons.Utility
             return p == null ? defaultValue : p.Valore;
         }
 
+        /// <summary>Scrive (o sostituisce) il valore della proprietà</summary>
         public void setResourceForRegion(string region, string key, string descrizione, string value)
         {
             MilleBridge.Db.Execute(pars, "INSERT INTO proprieta (regione, chiave, valore) VALUES (@p0, @p1, @p2) ON CONFLICT (regione, chiave) DO UPDATE SET valore = EXCLUDED.valore", region, key, value);
@@ -57,6 +62,7 @@ namespace Utility
     /// <summary>MessageBox sempre in primo piano, utilizzabile anche da thread secondari</summary>
     public static class TopMostMessageBox
     {
+        /// <summary>Mostra il messaggio sopra le altre finestre</summary>
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             using (Form top = new Form { TopMost = true, ShowInTaskbar = false, Width = 1, Height = 1, StartPosition = FormStartPosition.CenterScreen })

@@ -7,11 +7,13 @@ using System.Text;
 
 namespace Utility
 {
+    /// <summary>Cifratura dei file degli allegati</summary>
     public class CryptoAttachment
     {
         private static readonly byte[] Magic = Encoding.ASCII.GetBytes("MWCRYPT1");
         private readonly byte[] key;
 
+        /// <summary>Chiave AES-256 derivata da una frase fissa</summary>
         public CryptoAttachment()
         {
             using (Rfc2898DeriveBytes kdf = new Rfc2898DeriveBytes("GestioneAllegati-Millewin", Encoding.ASCII.GetBytes("MWALLEGATI"), 1000))

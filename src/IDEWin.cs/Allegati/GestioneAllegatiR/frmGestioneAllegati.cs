@@ -167,8 +167,8 @@ namespace GestioneAllegati
             InitializeComponent();
 
             Cursor.Current = Cursors.WaitCursor;
-            Inizializza();
             medicoLoggato = medico;
+            Inizializza();
         }
 
 
@@ -182,9 +182,9 @@ namespace GestioneAllegati
                 InitializeComponent();
 
                 Cursor.Current = Cursors.WaitCursor;
+                medicoLoggato = medico;
                 Inizializza();
                 current_modo = modobatch;
-                medicoLoggato = medico;
                 bool uploadok = false;
                 logger.Info("Avvio dell invio degli allegati  in background degli allegati presenti");
                 List<ExtendedAttachment> allegati = TrovaAllegati(dadata, adata);
@@ -219,9 +219,9 @@ namespace GestioneAllegati
                 InitializeComponent();
 
                 Cursor.Current = Cursors.WaitCursor;
+                medicoLoggato = medico;
                 Inizializza();
                 current_modo = modobatch;
-                medicoLoggato = medico;
                 logger.Info("Avvio della ciFratura in background degli allegati presenti");
                 this.cloudLogica.SetMedicoLoggato(medicoLoggato);
                 this.cloudLogica.setMedicoTitolare(medicoLoggato);
@@ -246,8 +246,8 @@ namespace GestioneAllegati
             InitializeComponent();
 
             Cursor.Current = Cursors.WaitCursor;
-            Inizializza();
             medicoLoggato = medico;
+            Inizializza();
             pazienteVisitato = codicePaziente;
         }
 
@@ -274,8 +274,8 @@ namespace GestioneAllegati
             InitializeComponent();
 
             Cursor.Current = Cursors.WaitCursor;
-            Inizializza();
             medicoLoggato = medico;
+            Inizializza();
             pazienteVisitato = codicePaziente;
             try
             {

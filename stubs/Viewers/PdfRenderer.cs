@@ -1,5 +1,6 @@
 // Stand-in for Millennium.PdfiumViewer, a PDF renderer: the control draws the text of the PDF's pages
-// (the strings of uncompressed content streams) and the search manager looks for text in it.
+// (the strings of uncompressed content streams), prints them and gives the page size (MediaBox); the search manager
+// looks for text in it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,6 +15,7 @@ namespace Millennium.PdfiumViewer
     {
         private List<string> righe = new List<string>();
         private int rotazione;
+        private Size pagina;
 
         public PdfRenderer()
         {
@@ -36,6 +38,10 @@ namespace Millennium.PdfiumViewer
             RigaEvidenziata = -1;
             righe = new List<string>();
             string raw = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(path));
+            Match box = Regex.Match(raw, @"/MediaBox\s*\[\s*(?<x0>[-\d.]+)\s+(?<y0>[-\d.]+)\s+(?<x1>[-\d.]+)\s+(?<y1>[-\d.]+)\s*\]");
+            pagina = box.Success
+                ? new Size((int)(Numero(box, "x1") - Numero(box, "x0")), (int)(Numero(box, "y1") - Numero(box, "y0")))
+                : Size.Empty;
             foreach (Match m in Regex.Matches(raw, @"\((?<t>(?:\\.|[^\\)])*)\)\s*Tj"))
             {
                 righe.Add(Regex.Unescape(m.Groups["t"].Value.Replace("\\(", "(").Replace("\\)", ")")));
@@ -49,7 +55,19 @@ namespace Millennium.PdfiumViewer
             Invalidate();
         }
 
+        /// <summary>Dimensione della pagina (MediaBox, in punti) ruotata, a zoom 100; vuota se il file non la dichiara</summary>
+        public Size DimensionePagina
+        {
+            get { return rotazione % 180 == 0 ? pagina : new Size(pagina.Height, pagina.Width); }
+        }
+
         internal List<string> Righe { get { return righe; } }
+
+        /// <summary>Disegna il testo delle pagine nell'area indicata (ad esempio una pagina di stampa)</summary>
+        public void Render(Graphics g, Rectangle area)
+        {
+            DisegnaRighe(g, area.Left, area.Top, area.Width, -1);
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -59,17 +77,27 @@ namespace Millennium.PdfiumViewer
             e.Graphics.RotateTransform(rotazione);
             e.Graphics.ScaleTransform(scala, scala);
             e.Graphics.TranslateTransform(-Width / 2f, -Height / 2f);
+            DisegnaRighe(e.Graphics, 10, 10, Width - 20, RigaEvidenziata);
+        }
+
+        private void DisegnaRighe(Graphics g, int x, int y, int larghezza, int evidenziata)
+        {
             using (Font f = new Font(FontFamily.GenericSansSerif, 11f))
             {
                 for (int i = 0; i < righe.Count; i++)
                 {
-                    if (i == RigaEvidenziata)
+                    if (i == evidenziata)
                     {
-                        e.Graphics.FillRectangle(Brushes.Yellow, 10, 10 + i * 20, Width - 20, 20);
+                        g.FillRectangle(Brushes.Yellow, x, y + i * 20, larghezza, 20);
                     }
-                    e.Graphics.DrawString(righe[i], f, Brushes.Black, 10, 10 + i * 20);
+                    g.DrawString(righe[i], f, Brushes.Black, x, y + i * 20);
                 }
             }
+        }
+
+        private static float Numero(Match m, string gruppo)
+        {
+            return float.Parse(m.Groups[gruppo].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -89,7 +89,8 @@ namespace GestioneAllegati.Tests
 
                 Clic(form, "buttonVisualizzazioneCloud_Click");
                 ctrlSingleFile doc = Assert.Single(Riquadri(form));
-                Assert.Equal(originale, File.ReadAllBytes((string)Ambiente.Invoca(form, "FileTemporaneoCloud", doc.Allegato)));
+                Ambiente.Invoca(form, "ctrlAllegato_ReadAllegato", doc, EventArgs.Empty);
+                Assert.Equal(System.Text.Encoding.UTF8.GetString(originale).Replace("\n", ""), Ambiente.Campo<RichTextBoxPrintCtrl>(form, "richTextBox1").Text.Replace("\n", ""));
 
                 File.WriteAllText(file, "perso");
                 Clic(form, "buttonDownload_Click", doc);

@@ -46,7 +46,7 @@ namespace GestioneAllegati
                 }
                 ctrlAllegatoVisualizzato = ctrl;
                 ctrl.Evidenzia(true);
-                string fileInChiaro = criptLogica.GetDecryptedTempFile(ctrl.Allegato.AllegatoOriginario.FullPathName);
+                string fileInChiaro = modalitaCloud ? FileTemporaneoCloud(ctrl.Allegato) : criptLogica.GetDecryptedTempFile(ctrl.Allegato.AllegatoOriginario.FullPathName);
                 VisualizzaAllegato(ctrl.Allegato, fileInChiaro);
             }
             catch (Exception ex)

@@ -1,31 +1,7 @@
-using GestioneAllegati.Properties;
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Configuration;
-using System.Diagnostics;
 using System.Drawing;
-using System.Globalization;
-using System.IO;
-using System.Linq;
-using System.Threading.Tasks;
 using System.Windows.Forms;
-using Beans;
-using Beans.Implementation;
-using Beans.Interface;
-using DAO.Millewin;
-using Eu.Dedalus.MilleCommons.Beans.Models;
-using GestioneAllegati.Tipi;
-using GestioneAllegatiLib;
-using GestioneAllegatiLib.Tipi;
-using Gnostice.Documents;
-using ICSharpCode.SharpZipLib.Zip;
-using log4net;
 using Millennium.PdfiumViewer;
-using Utility;
-using System.Text;
-using Eu.Dedalus.MilleCommons.Utility;
-using Eu.Dedalus.MilleCommons.Beans.Beans;
 
 namespace GestioneAllegati
 {

@@ -580,30 +580,6 @@ namespace GestioneAllegati
         }
 
         /// <summary>
-        /// Memorizza nell'allegato l'id del suo documento sul cloud (null per toglierlo)
-        /// </summary>
-        /// <param name="attach"></param>
-        /// <param name="idCloud"></param>
-        internal bool AggiornaIdCloud(Allegato attach, string idCloud)
-        {
-            if (logger.IsDebugEnabled)
-            {
-                logger.Debug("GestioneAllegati.LogicCloud.AggiornaIdCloud");
-            }
-
-            bool result = false;
-            try
-            {
-                result = new MilleBridge.Adapter.AllegatiAdapter(this.parameters).AggiornaIdCloud(attach, idCloud);
-            }
-            catch (Exception ex)
-            {
-                logger.Error(ex);
-            }
-            return result;
-        }
-
-        /// <summary>
         /// Aggiorna la nota
         /// </summary>
         /// <param name="idDoc"></param>

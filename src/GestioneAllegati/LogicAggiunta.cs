@@ -233,6 +233,29 @@ namespace GestioneAllegati
         }
 
         /// <summary>
+        /// Memorizza nell'allegato l'id del suo documento sul cloud (null per toglierlo)
+        /// </summary>
+        /// <param name="allegato">allegato</param>
+        /// <param name="idCloud">id del documento sul cloud</param>
+        /// <returns>true se l'id è stato scritto</returns>
+        public bool AggiornaIdCloud(Allegato allegato, string idCloud)
+        {
+            if (logger.IsDebugEnabled)
+                logger.Debug("GestioneAllegati.LogicAggiunta.AggiornaIdCloud");
+
+            bool ret = false;
+            try
+            {
+                ret = adapterAllegati.AggiornaIdCloud(allegato, idCloud);
+            }
+            catch (Exception ex)
+            {
+                logger.Error(ex);
+            }
+            return ret;
+        }
+
+        /// <summary>
         /// Righe del fascicolo (stesso id e riferimento) ordinate per pagina; vuota senza id
         /// </summary>
         private List<Allegato> GetFascicolo(string idPaziente, string id, string riferimento)
@@ -285,7 +308,7 @@ namespace GestioneAllegati
                 string idCloud = cloud.ChangePatientAndUpload(paziente, ms, a.Id, nota, a.NomeFile, titolo ?? a.NomeFile);
                 if (!string.IsNullOrEmpty(idCloud))
                 {
-                    adapterAllegati.AggiornaIdCloud(a, idCloud);
+                    AggiornaIdCloud(a, idCloud);
                 }
                 else
                 {

@@ -96,7 +96,7 @@ namespace GestioneAllegati
                     logger.Error(ex);
                     ok = false;
                 }
-                if (!string.IsNullOrEmpty(idCloud) && cloud.AggiornaIdCloud(a, idCloud))
+                if (!string.IsNullOrEmpty(idCloud) && aggiuntaFileLogica.AggiornaIdCloud(a, idCloud))
                 {
                     cntInviati++;
                 }
@@ -202,7 +202,7 @@ namespace GestioneAllegati
                 ExtendedAttachment locale = !modalitaCloud ? att : (allegati ?? letturaDaDbLogica.GetAllegati(pazienteVisitato.IdMw.IdStr)).SelectMany(x => x.Duplicati.Concat(new[] { x })).FirstOrDefault(x => x.AllegatoOriginario.Testo == idCloud);
                 if (locale != null)
                 {
-                    cloudLogica.AggiornaIdCloud(locale.AllegatoOriginario, null);
+                    aggiuntaFileLogica.AggiornaIdCloud(locale.AllegatoOriginario, null);
                 }
             }
             AggiornaLista();

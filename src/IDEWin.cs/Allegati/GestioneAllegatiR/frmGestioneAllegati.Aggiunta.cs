@@ -100,13 +100,8 @@ namespace GestioneAllegati
         private void RicaricaListaAllegati()
         {
             allegati = null;
-            allegatiFiltrati = null;
             currentPage = 1;
-            MostraListaAllegati();
-            if (checkBoxDataApplica.Checked)
-            {
-                ApplicaFiltroData();
-            }
+            AggiornaLista();
         }
     }
 }

@@ -95,9 +95,8 @@ namespace GestioneAllegati
         /// </summary>
         private void ApplicaFiltroData()
         {
-            FiltraAllegati();
             currentPage = 1;
-            MostraListaAllegati();
+            AggiornaLista();
         }
 
         /// <summary>

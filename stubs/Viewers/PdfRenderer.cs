@@ -1,5 +1,5 @@
 // Stand-in for Millennium.PdfiumViewer, a PDF renderer: the control draws the text of the PDF's pages
-// (the strings of uncompressed content streams), prints them and gives the page size (MediaBox); the search manager
+// (the strings of uncompressed content streams) on the page, prints them and gives the page size (MediaBox); the search manager
 // looks for text in it.
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ namespace Millennium.PdfiumViewer
         public PdfRenderer()
         {
             DoubleBuffered = true;
-            BackColor = Color.White;
+            BackColor = Color.Gray;
             Zoom = 100;
         }
 
@@ -73,11 +73,19 @@ namespace Millennium.PdfiumViewer
         {
             base.OnPaint(e);
             float scala = Zoom / 100f;
-            e.Graphics.TranslateTransform(Width / 2f, Height / 2f);
+            // la pagina (il controllo se il file non la dichiara), ruotata e ingrandita: centrata dove ci sta,
+            // altrimenti con in vista il suo angolo in alto a sinistra, dove iniziano le righe
+            Size foglio = pagina.IsEmpty ? ClientSize : pagina;
+            Size ingombro = rotazione % 180 == 0 ? foglio : new Size(foglio.Height, foglio.Width);
+            float larghezza = ingombro.Width * scala, altezza = ingombro.Height * scala;
+            float x = larghezza <= Width ? (Width - larghezza) / 2 : (rotazione == 90 || rotazione == 180 ? Width - larghezza : 0);
+            float y = altezza <= Height ? (Height - altezza) / 2 : (rotazione >= 180 ? Height - altezza : 0);
+            e.Graphics.TranslateTransform(x + larghezza / 2, y + altezza / 2);
             e.Graphics.RotateTransform(rotazione);
             e.Graphics.ScaleTransform(scala, scala);
-            e.Graphics.TranslateTransform(-Width / 2f, -Height / 2f);
-            DisegnaRighe(e.Graphics, 10, 10, Width - 20, RigaEvidenziata);
+            e.Graphics.TranslateTransform(-foglio.Width / 2f, -foglio.Height / 2f);
+            e.Graphics.FillRectangle(Brushes.White, 0, 0, foglio.Width, foglio.Height);
+            DisegnaRighe(e.Graphics, 10, 10, foglio.Width - 20, RigaEvidenziata);
         }
 
         private void DisegnaRighe(Graphics g, int x, int y, int larghezza, int evidenziata)

@@ -116,6 +116,27 @@ namespace GestioneAllegati.Tests
                 Ambiente.Invoca(frm, "Seleziona");
                 Assert.Equal("1002", frm.Selected);
             }
+            // dalla pagina 2 del paziente la scelta di un fascicolo riparte dalla prima pagina
+            using (Form form = Apri("P005"))
+            {
+                Ambiente.Invoca(form, "button2_Click", null, EventArgs.Empty);
+                Timer timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    frmListaAllegatiEstesa lista = Application.OpenForms.OfType<frmListaAllegatiEstesa>().FirstOrDefault();
+                    if (lista != null)
+                    {
+                        timer.Stop();
+                        DataGridView griglia = Ambiente.Campo<DataGridView>(lista, "dataGridViewAllegati");
+                        griglia.CurrentCell = griglia.Rows[3].Cells[0];
+                        Ambiente.Invoca(lista, "Seleziona");
+                    }
+                };
+                timer.Start();
+                Ambiente.Invoca(form, "ButtonListaAllegati_Click", null, EventArgs.Empty);
+                Assert.Equal("1 di 1", Ambiente.Campo<Label>(form, "lblPage").Text);
+                Assert.Equal("serie_52.txt", Assert.Single(Riquadri(form).Cast<ICtrlFile>()).Allegato.AllegatoOriginario.NomeFile);
+            }
         }
 
         [Fact]

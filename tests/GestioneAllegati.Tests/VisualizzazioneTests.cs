@@ -43,6 +43,16 @@ namespace GestioneAllegati.Tests
             return mostrato + File.ReadAllText(Ambiente.Campo<string>(form, "fileInChiaroVisualizzato"));
         }
 
+        /// <summary>Vero se il renderer disegna del testo (pixel scuri) dentro il controllo</summary>
+        private static bool TestoInVista(PdfRenderer pdf)
+        {
+            using (Bitmap b = new Bitmap(pdf.Width, pdf.Height))
+            {
+                pdf.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
+                return Enumerable.Range(0, b.Width * b.Height).Any(i => b.GetPixel(i % b.Width, i / b.Width).R < 100);
+            }
+        }
+
         [Fact]
         public void OgniTipoSiApreNelSuoVisualizzatoreAncheCifrato()
         {
@@ -111,6 +121,9 @@ namespace GestioneAllegati.Tests
             using (Form form = Apri())
             {
                 Action<string> premi = nome => Ambiente.Invoca(form, nome, null, EventArgs.Empty);
+                Clicca(form, "emocromo.pdf", "pdfRenderer1");
+                var pdf = Ambiente.Campo<PdfRenderer>(form, "pdfRenderer1");
+                Assert.True(pdf.Zoom > 100f && TestoInVista(pdf));
                 Clicca(form, "scan_1002_0.png", "documentViewerMain");
                 var viewer = Ambiente.Campo<DocumentViewer>(form, "documentViewerMain");
                 var casella = Ambiente.Campo<ToolStripTextBox>(form, "toolStripTextBoxZoom");
@@ -136,7 +149,11 @@ namespace GestioneAllegati.Tests
                 var cerca = Ambiente.Campo<TextBox>(form, "textBoxSearchPdf");
                 cerca.Text = "NORMA";
                 premi("buttonSearchPdf_Click");
-                Assert.Equal(1, Ambiente.Campo<PdfRenderer>(form, "pdfRenderer1").RigaEvidenziata);
+                Assert.Equal(1, pdf.RigaEvidenziata);
+                casella.Text = "200";
+                Ambiente.Invoca(form, "toolStripTextBoxZoom_KeyDown", null, new KeyEventArgs(Keys.Enter));
+                premi("toolStripButtonRuotaAntiorario_Click");
+                Assert.True(TestoInVista(pdf));
                 cerca.Text = "assente";
                 premi("buttonSearchPdf_Click");
                 Assert.True(Ambiente.Campo<Label>(form, "labelNessunRisultato").Visible);

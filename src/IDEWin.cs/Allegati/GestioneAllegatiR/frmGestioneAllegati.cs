@@ -599,6 +599,7 @@ namespace GestioneAllegati
             {
                 lstFiltered = allegati;
             }
+            currentPage = 1;
             PopolaListaAllegati(lstFiltered);
         }
 

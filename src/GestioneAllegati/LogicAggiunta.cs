@@ -60,6 +60,7 @@ namespace GestioneAllegati
                 int pagina = fascicolo.Count == 0 ? 0 : fascicolo.Max(f => f.Pagina) + 1;
                 string id = idElemento;
                 DateTime dataInserimento = DateTime.Now;
+                ScriviNotaSeAssente(fascicolo, nota);
                 foreach (string file in files)
                 {
                     string nomeFile = NuovoNomeFile(file, mainPath);
@@ -88,9 +89,8 @@ namespace GestioneAllegati
                     inseriti.Add(a);
                     id = a.Id;
                     pagina++;
-                    InviaAlCloud(a, paziente, contenuto, nota, titolo, cloud);
+                    InviaAlCloud(a, paziente, contenuto, NotaDelFascicolo(fascicolo, nota), titolo, cloud);
                 }
-                ScriviNotaSeAssente(fascicolo, nota);
             }
             catch (Exception ex)
             {
@@ -106,8 +106,10 @@ namespace GestioneAllegati
         /// <param name="allegato">allegato da collegare</param>
         /// <param name="riferimento">tabella dell'elemento clinico, null per gli allegati al paziente</param>
         /// <param name="idElemento">id dell'elemento clinico o dell'allegato esistente, null per il paziente</param>
+        /// <param name="titolo">titolo sul cloud dell'elemento clinico (null: il nome del file)</param>
+        /// <param name="cloud">logica del cloud</param>
         /// <returns>true se il collegamento è stato scritto</returns>
-        public bool CollegaAllegato(Allegato allegato, string riferimento, string idElemento)
+        public bool CollegaAllegato(Allegato allegato, string riferimento, string idElemento, string titolo, LogicCloud cloud)
         {
             if (logger.IsDebugEnabled)
                 logger.Debug("GestioneAllegati.LogicAggiunta.CollegaAllegato");
@@ -138,6 +140,14 @@ namespace GestioneAllegati
                     pagina++;
                 }
                 ScriviNotaSeAssente(fascicolo, nota);
+                // le copie sul cloud prendono il titolo del nuovo elemento e la nota del fascicolo
+                foreach (Allegato a in daSpostare.FindAll(cloud.CheckIdCloud))
+                {
+                    if (!cloud.AggiornaTitolo(a.Testo, titolo ?? a.NomeFile) | !cloud.AggiornaNota(a.Testo, NotaDelFascicolo(fascicolo, nota)))
+                    {
+                        logger.Warn("Copia sul cloud non aggiornata: " + a.Testo);
+                    }
+                }
             }
             catch (Exception ex)
             {
@@ -278,6 +288,14 @@ namespace GestioneAllegati
             {
                 adapterAllegati.AggiornaNota(fascicolo[0], nota);
             }
+        }
+
+        /// <summary>
+        /// Nota del fascicolo come la legge LogicLettura.CaricaNota: quella della prima pagina, la nuova se il fascicolo è nuovo
+        /// </summary>
+        private static string NotaDelFascicolo(List<Allegato> fascicolo, string nota)
+        {
+            return fascicolo.Count == 0 ? nota : fascicolo[0].Annotazione;
         }
 
         /// <summary>

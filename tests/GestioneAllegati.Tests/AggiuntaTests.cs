@@ -149,8 +149,8 @@ namespace GestioneAllegati.Tests
             }
         }
 
-        [Fact]
-        public void EliminazioneDiRigaFileECopiaSulCloud()
+        /// <summary>Cloud attivo su una cartella, con lo spazio di MED1 già creato; restituisce la cartella</summary>
+        private string AttivaCloud()
         {
             string cloud = Path.Combine(wmdata, "cloud");
             Directory.CreateDirectory(Path.Combine(cloud, "RSSMRA70A01H501U"));
@@ -158,6 +158,33 @@ namespace GestioneAllegati.Tests
             rk.SetValue("CLOUD_ATTACH_Enabled", "true");
             rk.SetValue("CLOUD_SrvUrl", cloud);
             rk.Close();
+            return cloud;
+        }
+
+        [Fact]
+        public void CollegamentoEPaginaAggiuntaAggiornanoLaCopiaSulCloud()
+        {
+            AttivaCloud();
+            using (Form form = Apri())
+            {
+                Func<string, Allegato> documento = nome => Ambiente.Campo<LogicCloud>(form, "cloudLogica").GetAllDocumentsForPatient()
+                    .Single(d => d.Testo == Lista(form).Single(e => Nome(e).StartsWith(nome)).AllegatoOriginario.Testo);
+                Assert.True(Aggiungi(form, Scegli(form, "radioButtonAllegato", null, "Eco"), FileDiProva("eco.txt", "eco")));
+                Assert.Equal("Eco", documento("eco_").Annotazione);
+                Allegato eco = Lista(form).Single(e => Nome(e).StartsWith("eco_")).AllegatoOriginario;
+                Assert.True((bool)Ambiente.Invoca(Ambiente.Campo<IdeAggiuntaAllegati>(form, "formsAggiunta"), "Collega", Scegli(form, "radioButtonAccertamento", "A1"), eco));
+                Assert.Equal("Accertamento: Emocromo completo", documento("eco_").Titolo);
+                Assert.Equal("Esito emocromo", documento("eco_").Annotazione);
+                // una pagina aggiunta al fascicolo di A1 ha sul cloud la nota del fascicolo, non quella scritta
+                Assert.True(Aggiungi(form, Scegli(form, "radioButtonAccertamento", "A1", "Ignorata"), FileDiProva("emo2.txt", "emo")));
+                Assert.Equal("Esito emocromo", documento("emo2_").Annotazione);
+            }
+        }
+
+        [Fact]
+        public void EliminazioneDiRigaFileECopiaSulCloud()
+        {
+            string cloud = AttivaCloud();
             using (Form form = Apri())
             {
                 Assert.True(Aggiungi(form, Scegli(form, "radioButtonAllegato", null), FileDiProva("eco.txt", "eco")));

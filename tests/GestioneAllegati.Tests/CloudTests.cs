@@ -15,12 +15,13 @@ namespace GestioneAllegati.Tests
     public class CloudTests
     {
         private readonly string wmdata;
+        private readonly string store;
 
         public CloudTests()
         {
             wmdata = Ambiente.Ripristina();
             string srv = Path.Combine(Path.GetTempPath(), "ga_cloud_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(srv, "store"));
+            store = Directory.CreateDirectory(Path.Combine(srv, "store")).FullName;
             RegistryKey rk = Registry.LocalMachine.CreateSubKey("SOFTWARE\\Millennium-Dedalus");
             rk.SetValue("CLOUD_ATTACH_Enabled", "true");
             rk.SetValue("CLOUD_SrvUrl", srv);
@@ -132,6 +133,27 @@ namespace GestioneAllegati.Tests
                 Assert.Equal(67, InviatiDi("MED1").Count);
                 Assert.Equal(12, Ambiente.Campo<LogicCloud>(form, "cloudLogica").GetAllDocumentsForPatient().Count);
             }
+        }
+
+        [Fact]
+        public void InviaTuttiDaUnPazienteDiUnAltroMedicoVaNelloSpazioDelMedico()
+        {
+            Ambiente.Sql("DELETE FROM allegati WHERE codice_paziente IN ('P002', 'P003')");
+            Cloud().CreateMetadata(Medico(), true);
+            string spazioMed2 = Directory.CreateDirectory(Path.Combine(store, "BNCNNA75B41F205X")).FullName;
+            using (Form form = Program.CreaForm(new[] { ArgsP001[0], ArgsP001[1], "P004" }))
+            {
+                form.Show();
+                Clic(form, "toolStripButtonInviaTuttiCloud_Click");
+                Assert.Equal(67, InviatiDi("MED1").Count);
+                Assert.Empty(Directory.GetFiles(spazioMed2, "*", SearchOption.AllDirectories));
+                // poi la finestra è di nuovo sullo spazio di MED2, titolare di P004
+                Clic(form, "buttonUpload_Click", Riquadri(form).ToArray());
+                Assert.Single(Directory.GetFiles(spazioMed2, "contenuto", SearchOption.AllDirectories));
+            }
+            LogicCloud cloud = Cloud();
+            cloud.SetPatient(new LogicLogin().GetPaziente("P005"), true);
+            Assert.Equal(55, cloud.GetAllDocumentsForPatient().Count);
         }
 
         [Fact]

@@ -145,8 +145,7 @@ namespace GestioneAllegati
             string riferimento;
             string idElemento;
             LeggiSelezione(frm, out riferimento, out idElemento);
-            string titolo = AllegatiUtils.CercaTitolo(new Allegato(), frm.AccertamentoSelezionato, frm.CertificatoSelezionato, frm.ProblemaSelezionato, frm.PianoTerapeuticoSelezionato, frm.ConcessioneSelezionata, null);
-            return aggiuntaLogica.AggiungiAllegato(medico, paziente, files, tipo, riferimento, idElemento, frm.NotaAllegato, titolo, cloudLogica).Count == files.Count;
+            return aggiuntaLogica.AggiungiAllegato(medico, paziente, files, tipo, riferimento, idElemento, frm.NotaAllegato, TitoloScelto(frm), cloudLogica).Count == files.Count;
         }
 
         /// <summary>
@@ -157,7 +156,15 @@ namespace GestioneAllegati
             string riferimento;
             string idElemento;
             LeggiSelezione(frm, out riferimento, out idElemento);
-            return aggiuntaLogica.CollegaAllegato(allegato, riferimento, idElemento);
+            return aggiuntaLogica.CollegaAllegato(allegato, riferimento, idElemento, TitoloScelto(frm), cloudLogica);
+        }
+
+        /// <summary>
+        /// Titolo sul cloud dell'elemento clinico scelto nella maschera di collegamento, null se non è un elemento clinico
+        /// </summary>
+        private static string TitoloScelto(frmLinkAllegato frm)
+        {
+            return AllegatiUtils.CercaTitolo(new Allegato(), frm.AccertamentoSelezionato, frm.CertificatoSelezionato, frm.ProblemaSelezionato, frm.PianoTerapeuticoSelezionato, frm.ConcessioneSelezionata, null);
         }
 
         /// <summary>

@@ -127,7 +127,8 @@ namespace GestioneAllegati
         }
 
         /// <summary>
-        /// Invia gli allegati, torna alla cartella del paziente visitato, aggiorna lista e spazio; avvisa se non sono stati inviati tutti
+        /// Invia gli allegati, torna allo spazio del titolare e alla cartella del paziente visitato, aggiorna lista e spazio;
+        /// avvisa se non sono stati inviati tutti
         /// </summary>
         private void InviaAlCloud(List<ExtendedAttachment> daInviare, int totale)
         {
@@ -135,6 +136,8 @@ namespace GestioneAllegati
             string res = "";
             int cntInviati = 0;
             bool ok = UploadMassivoAllegati(daInviare, cloudLogica, ref res, ref cntInviati);
+            cloudLogica.setMedicoTitolare(titolare);
+            cloudLogica.SetUserFolder(true);
             cloudLogica.SetPatient(pazienteVisitato, true);
             AggiornaLista();
             DoCloudActions();
@@ -150,6 +153,11 @@ namespace GestioneAllegati
             List<ExtendedAttachment> daInviare = letturaDaDbLogica.GetAllegatiEstesiNonSincronizzati(medicoLoggato.IdMw);
             // gli allegati inviati sono altre istanze: la lista del paziente si rilegge
             allegati = null;
+            // come la modalità batch B: gli allegati del medico loggato vanno nel suo spazio, dove si riapre anche la cartella
+            // del paziente visitato (ChangePatientAndUpload la cambia solo per un altro paziente)
+            cloudLogica.setMedicoTitolare(medicoLoggato);
+            cloudLogica.SetUserFolder(true);
+            cloudLogica.SetPatient(pazienteVisitato, false);
             InviaAlCloud(daInviare, daInviare.Count);
         }
 

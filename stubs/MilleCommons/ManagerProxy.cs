@@ -1,5 +1,9 @@
 // Stand-in for MilleCommons: the properties store (table proprieta) and a top-most message box.
+using System;
+using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Eu.Dedalus.MilleCommons.Beans.Models;
 using Utility;
@@ -62,13 +66,63 @@ namespace Utility
     /// <summary>MessageBox sempre in primo piano, utilizzabile anche da thread secondari</summary>
     public static class TopMostMessageBox
     {
-        /// <summary>Mostra il messaggio sopra le altre finestre</summary>
+        /// <summary>Attesa massima (ms) che un altro thread mostri le finestre del programma</summary>
+        private const int AttesaFinestre = 5000;
+
+        /// <summary>
+        /// Mostra il messaggio sopra le altre finestre e ne restituisce la risposta. Con Mono le finestre di due thread
+        /// si bloccano a vicenda (una finestra modale disabilita quelle dell'altro thread) o lo mandano in crash: se un altro
+        /// thread mostra le finestre del programma (un thread senza ciclo di messaggi lo attende per qualche secondo),
+        /// il messaggio si mostra su quel thread, non modale, e il chiamante ne attende la risposta; altrimenti sul chiamante.
+        /// </summary>
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
-            using (Form top = new Form { TopMost = true, ShowInTaskbar = false, Width = 1, Height = 1, StartPosition = FormStartPosition.CenterScreen })
+            Form finestra = FinestraDiUnAltroThread(Application.MessageLoop ? 0 : AttesaFinestre);
+            if (finestra == null)
             {
-                top.Show();
-                return MessageBox.Show(top, text, caption, buttons, icon);
+                return MessageBox.Show(text, caption, buttons, icon);
+            }
+            DialogResult risposta = DialogResult.None;
+            using (ManualResetEvent chiuso = new ManualResetEvent(false))
+            {
+                finestra.BeginInvoke(new Action(() =>
+                {
+                    Form box = new Form
+                    {
+                        Text = caption, TopMost = true, ShowInTaskbar = false, MinimizeBox = false, MaximizeBox = false,
+                        FormBorderStyle = FormBorderStyle.FixedDialog, StartPosition = FormStartPosition.CenterScreen, ClientSize = new Size(480, 220)
+                    };
+                    FlowLayoutPanel bottoni = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
+                    foreach (Match m in Regex.Matches(buttons.ToString(), "OK|[A-Z][a-z]+"))
+                    {
+                        Button b = new Button { Text = m.Value };
+                        b.Click += (s, e) => { risposta = (DialogResult)Enum.Parse(typeof(DialogResult), b.Text); box.Close(); };
+                        bottoni.Controls.Add(b);
+                    }
+                    box.Controls.Add(new Label { Text = text, Dock = DockStyle.Fill, Padding = new Padding(12) });
+                    box.Controls.Add(bottoni);
+                    box.FormClosed += (s, e) => chiuso.Set();
+                    box.Show();
+                }));
+                chiuso.WaitOne();
+            }
+            return risposta;
+        }
+
+        /// <summary>Una finestra visibile di un altro thread, attesa fino a millisecondi; null se non c'è</summary>
+        private static Form FinestraDiUnAltroThread(int millisecondi)
+        {
+            for (int attesa = 0; ; attesa += 100)
+            {
+                lock (Application.OpenForms)
+                {
+                    Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.InvokeRequired && x.Visible);
+                    if (f != null || attesa >= millisecondi)
+                    {
+                        return f;
+                    }
+                }
+                Thread.Sleep(100);
             }
         }
     }

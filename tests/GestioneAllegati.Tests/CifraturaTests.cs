@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Eu.Dedalus.MilleCommons.Utility;
-using GestioneAllegati.Tipi;
 using ICSharpCode.SharpZipLib.Zip;
 using Xunit;
 
@@ -90,15 +88,28 @@ namespace GestioneAllegati.Tests
         }
 
         [Fact]
-        public void ModalitaFCifraTuttiGliAllegatiDelMedico()
+        public void ModalitaFAlPrimoAvvioFaIlBackupInChiaroECifraTuttoUnaVolta()
         {
-            File.Delete(Path.Combine(wmdata, "serie_1.txt"));
-            using (Form form = Program.CreaForm(Argomenti()))
+            string main = Ambiente.Ripristina(cifraturaEseguita: false);
+            File.Delete(Path.Combine(main, "serie_1.txt"));
+            // il messaggio finale della modalità F si chiude da solo
+            System.Windows.Forms.Timer chiudi = new System.Windows.Forms.Timer { Interval = 100 };
+            chiudi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+            chiudi.Start();
+            Assert.Null(Program.CreaForm(new[] { Ambiente.Hex("MED1"), Ambiente.Hex("segreto"), "F" }));
+            chiudi.Stop();
+            Assert.NotEqual("", DataCifratura());
+            using (ZipFile z = new ZipFile(Directory.GetFiles(main, "BackupAllegati_*.zip").Single()) { Password = "BACKUP-ZIP-PASSWORD" })
             {
-                List<ExtendedAttachment> allegati = Ambiente.Campo<LogicLettura>(form, "letturaDaDbLogica").GetAllegatiMedico("MED1");
-                Ambiente.Invoca(form, "CriptMassivoAllegati", allegati);
+                Assert.Equal(68, (int)z.Count);
+                foreach (ZipEntry e in z)
+                {
+                    byte[] chiaro = Leggi(z.GetInputStream(e));
+                    Assert.False(cript.IsEncrypted(new MemoryStream(chiaro)), e.Name);
+                    Assert.Equal(chiaro, Leggi(cript.GetDecryptedStream(Directory.GetFiles(main, e.Name, SearchOption.AllDirectories).Single())));
+                }
             }
-            AllegatiDiMed1Cifrati(wmdata);
+            AllegatiDiMed1Cifrati(main);
         }
 
         private static string[] Argomenti()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using GestioneAllegati.Tipi;
 
 namespace GestioneAllegati
@@ -10,10 +11,9 @@ namespace GestioneAllegati
     public partial class frmGestioneAllegati
     {
         /// <summary>
-        /// Una cifratura massiva alla volta: la modalità F e la cifratura del primo avvio possono girare insieme
-        /// e sostituirebbero gli stessi file passando per lo stesso file temporaneo
+        /// Cifratura del primo avvio (backup, cifratura e data), null se non è partita: la modalità F la attende
         /// </summary>
-        private static readonly object lockCifratura = new object();
+        private Task cifraturaPrimoAvvio;
 
         /// <summary>
         /// Cifra i file degli allegati, sostituendoli (quelli già cifrati restano come sono).
@@ -23,25 +23,22 @@ namespace GestioneAllegati
         private void CriptMassivoAllegati(List<ExtendedAttachment> allegati)
         {
             int cifrati = 0;
-            lock (lockCifratura)
+            foreach (ExtendedAttachment a in allegati)
             {
-                foreach (ExtendedAttachment a in allegati)
+                try
                 {
-                    try
+                    if (criptLogica.EncryptFile(a))
                     {
-                        if (criptLogica.EncryptFile(a))
-                        {
-                            cifrati++;
-                        }
-                        else
-                        {
-                            logger.Warn("CIFRATURA: allegato non cifrato: " + a.AllegatoOriginario.NomeFile);
-                        }
+                        cifrati++;
                     }
-                    catch (Exception ex)
+                    else
                     {
-                        logger.Error(ex);
+                        logger.Warn("CIFRATURA: allegato non cifrato: " + a.AllegatoOriginario.NomeFile);
                     }
+                }
+                catch (Exception ex)
+                {
+                    logger.Error(ex);
                 }
             }
             logger.Info("CIFRATURA: allegati cifrati " + cifrati + " su " + allegati.Count);

@@ -229,6 +229,8 @@ namespace GestioneAllegati
 
                 TopMost = false;
                 List<ExtendedAttachment> allegati = this.letturaDaDbLogica.GetAllegatiMedico(medicoLoggato.IdMw.IdStr);
+                // la cifratura del primo avvio, se partita, fa prima il backup dei file in chiaro e scrive la data
+                cifraturaPrimoAvvio?.Wait();
                 CriptMassivoAllegati(allegati);
                 logger.Debug("Fine della cifratura in background");
 
@@ -480,7 +482,7 @@ namespace GestioneAllegati
 
             if (string.IsNullOrEmpty(dtCript))
             {
-                Task.Run(() =>
+                cifraturaPrimoAvvio = Task.Run(() =>
                 {
                     try
                     {

@@ -340,6 +340,10 @@ namespace GestioneAllegati
                         this.maxSize = this.libCloud.GetMaxBufferSize("");
                         if (this.maxSize == -1000)
                         {
+                            if (changeCloudStatus)
+                            {
+                                this.cloudEnabled = false;
+                            }
                             logger.Error("Errore cloud: " + this.getLastError());
                         }
                         
@@ -855,18 +859,20 @@ namespace GestioneAllegati
 
             try
             {
-                Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Millennium-Dedalus", false);
-                if (rk != null)
+                using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Millennium-Dedalus", false))
                 {
-                    string sV = rk.GetValue("CLOUD_ATTACH_Enabled", null) as string;
-                    if (!string.IsNullOrEmpty(sV) && sV.ToLowerInvariant().Equals("true"))
+                    if (rk != null)
                     {
-                        //ok è cloud
-                        v = true;
-                    }
-                    else
-                    {
-                        v = false;
+                        string sV = rk.GetValue("CLOUD_ATTACH_Enabled", null) as string;
+                        if (!string.IsNullOrEmpty(sV) && sV.ToLowerInvariant().Equals("true"))
+                        {
+                            //ok è cloud
+                            v = true;
+                        }
+                        else
+                        {
+                            v = false;
+                        }
                     }
                 }
             }

@@ -123,7 +123,7 @@ namespace GestioneAllegati
         /// Decripta il file e restituisce uno stream del file decriptato
         /// </summary>
         /// <param name="inputFile"></param>
-        /// <returns></returns>
+        /// <returns>null se la decriptazione non riesce</returns>
         public Stream GetDecryptedStream(String inputFile)
         {
             if(logger.IsDebugEnabled)
@@ -131,7 +131,7 @@ namespace GestioneAllegati
                 logger.Debug("GestioneAllegati.LogicEncryption.GetDecryptedStream");
             }
 
-            Stream output = new MemoryStream() ;
+            Stream output = null;
             try
             {
                 output=cryptoAttachment.GetDecryptedStream(inputFile);         
@@ -217,12 +217,12 @@ namespace GestioneAllegati
             try
             {
                 string fileName = Path.GetFileName(fullPath);
-                tempFile = Path.Combine(Path.GetTempPath(), "ces_" + fileName);
+                tempFile = Path.Combine(Path.GetTempPath(), "ces_" + Guid.NewGuid().ToString("N") + "_" + fileName);
                 
                 Boolean daCriptare = false;
                 using (FileStream originalFile = new FileStream(fullPath, FileMode.Open, FileAccess.Read))
                 {
-                    if (!this.IsEncrypted(originalFile))
+                    if (!cryptoAttachment.IsEncrypted(originalFile))
                     {
                         daCriptare = true;
                     }
@@ -234,7 +234,7 @@ namespace GestioneAllegati
 
                 if (daCriptare)
                 {
-                    EncryptFile(fullPath, tempFile);
+                    cryptoAttachment.EncryptFile(fullPath, tempFile);
                 }
 
                 if (File.Exists(tempFile)&daCriptare)
@@ -263,7 +263,7 @@ namespace GestioneAllegati
         /// Dopo l'utilizzo il file temporaneo deve essere gestito/rimosso
         /// </summary>
         /// <param name="originalFile"></param>
-        /// <returns></returns>
+        /// <returns>null se la decriptazione non riesce</returns>
         public string GetDecryptedTempFile(string originalFile)
         {
 
@@ -272,7 +272,7 @@ namespace GestioneAllegati
             {
                 using (FileStream fileContent = new FileStream(originalFile, FileMode.Open, FileAccess.Read))
                 {
-                    if (IsEncrypted(fileContent))
+                    if (cryptoAttachment.IsEncrypted(fileContent))
                     {
                         string estensione = Path.GetExtension(originalFile);
                         decrypted = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString() + estensione);
@@ -281,7 +281,7 @@ namespace GestioneAllegati
                         {
                             decrypted = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString() + estensione);
                         }
-                        DecryptFile(originalFile, decrypted);
+                        cryptoAttachment.DecryptFile(originalFile, decrypted);
                     }
                     else
                     {
@@ -292,6 +292,11 @@ namespace GestioneAllegati
             catch (Exception em)
             {
                 logger.Error(em);
+                if (!string.IsNullOrEmpty(decrypted) && decrypted != originalFile && File.Exists(decrypted))
+                {
+                    File.Delete(decrypted);
+                }
+                decrypted = null;
             }
             return decrypted;
 

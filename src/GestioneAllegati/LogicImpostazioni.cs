@@ -31,7 +31,7 @@ namespace GestioneAllegati
         {
             if (mainPath == null)
             {
-                mainPath = LeggiOpzioni("PathAllegati").FirstOrDefault();
+                mainPath = LeggiOpzioni("PathAllegati")?.FirstOrDefault();
             }
             return mainPath;
         }
@@ -45,7 +45,7 @@ namespace GestioneAllegati
             {
                 savedPaths = LeggiOpzioni("PathAllegatiStorico");
             }
-            return savedPaths;
+            return savedPaths ?? new List<string>();
         }
 
         private List<string> LeggiOpzioni(string opzione)
@@ -64,7 +64,7 @@ namespace GestioneAllegati
             catch (Exception ex)
             {
                 logger.Error(ex);
-                return new List<string>();
+                return null;
             }
         }
     }

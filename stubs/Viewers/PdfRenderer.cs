@@ -1,6 +1,6 @@
 // Stand-in for Millennium.PdfiumViewer, a PDF renderer: the control draws the text of the PDF's pages
-// (the strings of uncompressed content streams) on the page, prints them and gives the page size (MediaBox); the search manager
-// looks for text in it.
+// (the strings of uncompressed content streams, one stream with text a page) on the page, prints them a page at a time
+// and gives the page size (MediaBox); the search manager looks for text in it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -14,6 +14,8 @@ namespace Millennium.PdfiumViewer
     public class PdfRenderer : Control
     {
         private List<string> righe = new List<string>();
+        /// <summary>Indice in righe della prima riga di ogni pagina</summary>
+        private List<int> inizioPagine = new List<int>();
         private int rotazione;
         private Size pagina;
 
@@ -37,14 +39,23 @@ namespace Millennium.PdfiumViewer
             rotazione = 0;
             RigaEvidenziata = -1;
             righe = new List<string>();
+            inizioPagine = new List<int>();
             string raw = Encoding.GetEncoding("ISO-8859-1").GetString(File.ReadAllBytes(path));
             Match box = Regex.Match(raw, @"/MediaBox\s*\[\s*(?<x0>[-\d.]+)\s+(?<y0>[-\d.]+)\s+(?<x1>[-\d.]+)\s+(?<y1>[-\d.]+)\s*\]");
             pagina = box.Success
                 ? new Size((int)(Numero(box, "x1") - Numero(box, "x0")), (int)(Numero(box, "y1") - Numero(box, "y0")))
                 : Size.Empty;
-            foreach (Match m in Regex.Matches(raw, @"\((?<t>(?:\\.|[^\\)])*)\)\s*Tj"))
+            foreach (Match stream in Regex.Matches(raw, @"stream(?<c>.*?)endstream", RegexOptions.Singleline))
             {
-                righe.Add(Regex.Unescape(m.Groups["t"].Value.Replace("\\(", "(").Replace("\\)", ")")));
+                MatchCollection testi = Regex.Matches(stream.Groups["c"].Value, @"\((?<t>(?:\\.|[^\\)])*)\)\s*Tj");
+                if (testi.Count > 0)
+                {
+                    inizioPagine.Add(righe.Count);
+                }
+                foreach (Match m in testi)
+                {
+                    righe.Add(Regex.Unescape(m.Groups["t"].Value.Replace("\\(", "(").Replace("\\)", ")")));
+                }
             }
             Invalidate();
         }
@@ -63,10 +74,14 @@ namespace Millennium.PdfiumViewer
 
         internal List<string> Righe { get { return righe; } }
 
-        /// <summary>Disegna il testo delle pagine nell'area indicata (ad esempio una pagina di stampa)</summary>
-        public void Render(Graphics g, Rectangle area)
+        /// <summary>Numero delle pagine con testo</summary>
+        public int NumeroPagine { get { return inizioPagine.Count; } }
+
+        /// <summary>Disegna il testo della pagina indicata (da 0) nell'area indicata (ad esempio una pagina di stampa)</summary>
+        public void Render(Graphics g, int numeroPagina, Rectangle area)
         {
-            DisegnaRighe(g, area.Left, area.Top, area.Width, -1);
+            int fine = numeroPagina + 1 < inizioPagine.Count ? inizioPagine[numeroPagina + 1] : righe.Count;
+            DisegnaRighe(g, area.Left, area.Top, area.Width, -1, inizioPagine[numeroPagina], fine);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -85,20 +100,20 @@ namespace Millennium.PdfiumViewer
             e.Graphics.ScaleTransform(scala, scala);
             e.Graphics.TranslateTransform(-foglio.Width / 2f, -foglio.Height / 2f);
             e.Graphics.FillRectangle(Brushes.White, 0, 0, foglio.Width, foglio.Height);
-            DisegnaRighe(e.Graphics, 10, 10, foglio.Width - 20, RigaEvidenziata);
+            DisegnaRighe(e.Graphics, 10, 10, foglio.Width - 20, RigaEvidenziata, 0, righe.Count);
         }
 
-        private void DisegnaRighe(Graphics g, int x, int y, int larghezza, int evidenziata)
+        private void DisegnaRighe(Graphics g, int x, int y, int larghezza, int evidenziata, int prima, int fine)
         {
             using (Font f = new Font(FontFamily.GenericSansSerif, 11f))
             {
-                for (int i = 0; i < righe.Count; i++)
+                for (int i = prima; i < fine; i++)
                 {
                     if (i == evidenziata)
                     {
-                        g.FillRectangle(Brushes.Yellow, x, y + i * 20, larghezza, 20);
+                        g.FillRectangle(Brushes.Yellow, x, y + (i - prima) * 20, larghezza, 20);
                     }
-                    g.DrawString(righe[i], f, Brushes.Black, x, y + i * 20);
+                    g.DrawString(righe[i], f, Brushes.Black, x, y + (i - prima) * 20);
                 }
             }
         }

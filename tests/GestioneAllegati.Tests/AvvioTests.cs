@@ -27,6 +27,9 @@ namespace GestioneAllegati.Tests
             LogicLogin login = new LogicLogin();
             Assert.NotNull(login.Accept(Ambiente.Hex("MED1"), Ambiente.Hex("Segreto")));
             Assert.Null(login.Accept(Ambiente.Hex("MED1"), Ambiente.Hex("sbagliata")));
+            // la password non si può verificare: nessun accesso
+            Ambiente.Sql("ALTER TABLE users RENAME COLUMN password TO password_vecchia");
+            Assert.Null(login.Accept(Ambiente.Hex("MED1"), Ambiente.Hex("segreto")));
         }
 
         [Fact]

@@ -35,6 +35,7 @@ namespace GestioneAllegati.Tests
                 foreach (ZipEntry e in z)
                 {
                     Assert.True(e.IsCrypted, e.Name);
+                    Assert.Equal(256, e.AESKeySize);
                     Assert.False(cript.IsEncrypted(new MemoryStream(Leggi(z.GetInputStream(e)))), e.Name);
                 }
                 Assert.Equal(Esempio("referto.txt"), Leggi(z.GetInputStream(z.GetEntry("referto.txt"))));
@@ -42,6 +43,49 @@ namespace GestioneAllegati.Tests
             AllegatiDiMed1Cifrati(main);
             // il visualizzatore apre la copia in chiaro
             Assert.Equal(Esempio("emocromo.pdf"), File.ReadAllBytes(cript.GetDecryptedTempFile(Path.Combine(main, "emocromo.pdf"))));
+        }
+
+        [Fact]
+        public void PrimoAvvioSenzaArgomentiCifraDopoLAccesso()
+        {
+            string main = Ambiente.Ripristina(cifraturaEseguita: false);
+            // accesso come MED1, poi la scelta del paziente si annulla
+            System.Windows.Forms.Timer dialoghi = new System.Windows.Forms.Timer { Interval = 100 };
+            dialoghi.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList().ForEach(f =>
+            {
+                if (f is frmLogin)
+                {
+                    ComboBox utenti = Ambiente.Campo<ComboBox>(f, "comboBoxUtenti");
+                    utenti.SelectedIndex = utenti.Items.Cast<object>().ToList().FindIndex(u => u.ToString() == "Rossi Mario");
+                    Ambiente.Campo<TextBox>(f, "textBoxPassword").Text = "segreto";
+                    Ambiente.Invoca(f, "buttonOk_Click", null, EventArgs.Empty);
+                }
+                else
+                {
+                    f.Close();
+                }
+            });
+            dialoghi.Start();
+            using (Form form = Program.CreaForm(new string[0]))
+            {
+                form.Show();
+                dialoghi.Stop();
+                Assert.True(Attendi(() => DataCifratura() != ""), "cifratura del primo avvio non terminata");
+                Assert.Null(Avviso());
+            }
+            Assert.Single(Directory.GetFiles(main, "BackupAllegati_*.zip"));
+            AllegatiDiMed1Cifrati(main);
+        }
+
+        [Fact]
+        public void DecifraturaNonRiuscitaNonDaUnContenuto()
+        {
+            string f = Path.Combine(wmdata, "referto.txt");
+            Assert.True(cript.CriptaESostituisciFile(f));
+            byte[] cifrato = File.ReadAllBytes(f);
+            File.WriteAllBytes(f, cifrato.Take(cifrato.Length - 5).ToArray());
+            Assert.Null(cript.GetDecryptedStream(f));
+            Assert.Null(cript.GetDecryptedTempFile(f));
         }
 
         [Fact]

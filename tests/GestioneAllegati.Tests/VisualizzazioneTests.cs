@@ -118,6 +118,10 @@ namespace GestioneAllegati.Tests
         [Fact]
         public void ZoomRotazioneRicercaEStampa()
         {
+            // un PDF di due pagine
+            File.WriteAllText(Path.Combine(wmdata, "emocromo.pdf"), "%PDF-1.4\n3 0 obj << /Type /Page /MediaBox [0 0 595 842] /Contents 4 0 R >> endobj\n"
+                + "4 0 obj << >> stream\nBT (Emocromo completo) Tj 0 -20 Td (Valori nella norma) Tj ET\nendstream endobj\n"
+                + "5 0 obj << /Type /Page /MediaBox [0 0 595 842] /Contents 6 0 R >> endobj\n6 0 obj << >> stream\nBT (Firmato) Tj ET\nendstream endobj\n%%EOF\n");
             using (Form form = Apri())
             {
                 Action<string> premi = nome => Ambiente.Invoca(form, nome, null, EventArgs.Empty);
@@ -158,16 +162,24 @@ namespace GestioneAllegati.Tests
                 premi("buttonSearchPdf_Click");
                 Assert.True(Ambiente.Campo<Label>(form, "labelNessunRisultato").Visible);
 
-                Clicca(form, "referto.txt", "richTextBox1");
-                using (Bitmap pagina = new Bitmap(850, 1100))
-                using (Graphics g = Graphics.FromImage(pagina))
+                Func<bool> stampa = () =>
                 {
-                    var e = new PrintPageEventArgs(g, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), new PageSettings());
-                    Ambiente.Invoca(form, "printDocument1_BeginPrint", null, new PrintEventArgs());
-                    Ambiente.Invoca(form, "printDocument1_PrintPage", null, e);
-                    Assert.False(e.HasMorePages);
-                    Assert.Contains(Enumerable.Range(0, 6000), i => pagina.GetPixel(100 + i % 300, 100 + i / 300).A > 0);
-                }
+                    using (Bitmap pagina = new Bitmap(850, 1100))
+                    using (Graphics g = Graphics.FromImage(pagina))
+                    {
+                        var e = new PrintPageEventArgs(g, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), new PageSettings());
+                        Ambiente.Invoca(form, "printDocument1_PrintPage", null, e);
+                        Assert.Contains(Enumerable.Range(0, 6000), i => pagina.GetPixel(100 + i % 300, 100 + i / 300).A > 0);
+                        return e.HasMorePages;
+                    }
+                };
+                Ambiente.Invoca(form, "printDocument1_BeginPrint", null, new PrintEventArgs());
+                Assert.True(stampa());
+                Assert.False(stampa());
+
+                Clicca(form, "referto.txt", "richTextBox1");
+                Ambiente.Invoca(form, "printDocument1_BeginPrint", null, new PrintEventArgs());
+                Assert.False(stampa());
 
                 form.GetType().GetField("oldmode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
                 Clicca(form, "emocromo.pdf", "ctrlPdfReader1");

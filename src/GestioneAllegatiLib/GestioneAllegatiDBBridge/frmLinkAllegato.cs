@@ -300,6 +300,7 @@ namespace GestioneAllegati
       catch (Exception exc)
       {
       	logger.Error(exc);
+      	dataGridView1.DataSource = null;
       }
     }
 

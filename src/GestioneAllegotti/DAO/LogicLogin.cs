@@ -57,6 +57,7 @@ namespace GestioneAllegati
                 catch (Exception e)
                 {
                     logger.Error(e);
+                    user = null;
                 }
             }
             catch (Exception e)

@@ -88,7 +88,7 @@ namespace GestioneAllegati
                     frm.SetPath("Scansione: " + pagine.Count + " pagine");
                     if (frm.ShowDialog(owner) == DialogResult.OK)
                     {
-                        ret = Aggiungi(frm, pagine, TipoAllegato.immagine);
+                        ret = pagine.Count > 0 && Aggiungi(frm, pagine, TipoAllegato.immagine);
                     }
                 }
             }

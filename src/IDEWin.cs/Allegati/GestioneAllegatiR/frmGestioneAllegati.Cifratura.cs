@@ -11,7 +11,8 @@ namespace GestioneAllegati
     public partial class frmGestioneAllegati
     {
         /// <summary>
-        /// Cifratura del primo avvio (backup, cifratura e data), null se non è partita: la modalità F la attende
+        /// Cifratura del primo avvio (backup, cifratura e data), null se non serve; parte quando il medico è noto
+        /// (senza medico, dopo l'accesso): la modalità F la attende
         /// </summary>
         private Task cifraturaPrimoAvvio;
 

@@ -171,7 +171,7 @@ namespace GestioneAllegati
         {
             Cursor = Cursors.WaitCursor;
             int nonScaricati = 0;
-            foreach (ExtendedAttachment att in AllegatiSelezionati)
+            foreach (ExtendedAttachment att in AllegatiSelezionati.FindAll(a => cloudLogica.CheckIdCloud(a.AllegatoOriginario)))
             {
                 Allegato a = att.AllegatoOriginario;
                 byte[] documento = cloudLogica.GetDocument(a.Testo);

@@ -396,9 +396,11 @@ namespace GestioneAllegati
                 _checkPrint = richTextBox1.Print(_checkPrint, richTextBox1.TextLength, e);
                 e.HasMorePages = _checkPrint < richTextBox1.TextLength;
             }
-            else if (PdfVisibile != null)
+            else if (PdfVisibile != null && PdfVisibile.NumeroPagine > 0)
             {
-                PdfVisibile.Render(e.Graphics, e.MarginBounds);
+                // per il PDF _checkPrint è la pagina da stampare
+                PdfVisibile.Render(e.Graphics, _checkPrint++, e.MarginBounds);
+                e.HasMorePages = _checkPrint < PdfVisibile.NumeroPagine;
             }
             else if (streamToPrint != null)
             {

@@ -304,6 +304,7 @@ namespace GestioneAllegati
                         if (frm.ShowDialog() == DialogResult.OK)
                         {
                             medicoLoggato = frm.medicoMw;
+                            cifraturaPrimoAvvio?.Start();
                         }
                     }
                 }
@@ -316,6 +317,7 @@ namespace GestioneAllegati
                 {
                     Cursor = Cursors.Default;
                     Close();
+                    return;
                 }
                 else
                 {
@@ -482,7 +484,7 @@ namespace GestioneAllegati
 
             if (string.IsNullOrEmpty(dtCript))
             {
-                cifraturaPrimoAvvio = Task.Run(() =>
+                cifraturaPrimoAvvio = new Task(() =>
                 {
                     try
                     {
@@ -512,6 +514,11 @@ namespace GestioneAllegati
                         logger.Error("CIFRATURA: " + e.Message);
                     }
                 });
+                // senza medico (maschera di accesso) parte dopo l'accesso
+                if (medicoLoggato != null)
+                {
+                    cifraturaPrimoAvvio.Start();
+                }
             }
         }
 
@@ -569,7 +576,8 @@ namespace GestioneAllegati
                     {
                         var entry = new ZipEntry(System.IO.Path.GetFileName(filePath))
                         {
-                            DateTime = File.GetLastWriteTime(filePath)
+                            DateTime = File.GetLastWriteTime(filePath),
+                            AESKeySize = 256
                         };
 
                         zipStream.PutNextEntry(entry);
@@ -590,19 +598,21 @@ namespace GestioneAllegati
 
         private void ButtonListaAllegati_Click(object sender, EventArgs e)
         {
-            frmListaAllegatiEstesa frm = new frmListaAllegatiEstesa(allegati, letturaDaDbLogica);
-            frm.ShowDialog();
-            List<ExtendedAttachment> lstFiltered = null;
-            if (!string.IsNullOrEmpty(frm.Selected))
+            using (frmListaAllegatiEstesa frm = new frmListaAllegatiEstesa(allegati, letturaDaDbLogica))
             {
-                lstFiltered = allegati.FindAll((a) => a.IdFascicolo == frm.Selected);
+                frm.ShowDialog();
+                List<ExtendedAttachment> lstFiltered = null;
+                if (!string.IsNullOrEmpty(frm.Selected))
+                {
+                    lstFiltered = allegati.FindAll((a) => a.IdFascicolo == frm.Selected);
+                }
+                else
+                {
+                    lstFiltered = allegati;
+                }
+                currentPage = 1;
+                PopolaListaAllegati(lstFiltered);
             }
-            else
-            {
-                lstFiltered = allegati;
-            }
-            currentPage = 1;
-            PopolaListaAllegati(lstFiltered);
         }
 
         private void CloudLogica_cloudError(object sender, EventArgs e)
@@ -692,7 +702,6 @@ namespace GestioneAllegati
                 DisabilitaBottone(buttonDownload);
                 DisabilitaBottone(buttonCancellaSoloCloud);
                 ResetNoteDocumenti();
-                this.ResumeLayout();
             }
             catch (Exception ex)
             {
@@ -700,6 +709,7 @@ namespace GestioneAllegati
             }
             finally
             {
+                this.ResumeLayout();
                 isLoading = false;
             }
         }

@@ -24,7 +24,7 @@ namespace GestioneAllegati
             }
         }
 
-        private void daSannerToolStripMenuItem_Click(object sender, EventArgs e)
+        private void daScannerToolStripMenuItem_Click(object sender, EventArgs e)
         {
             try
             {

@@ -35,10 +35,10 @@ namespace GestioneAllegati
             this.buttonVisualizzazioneCloud = new Button();
             this.panelLeft = new Panel();
             this.flowLayoutPanelAllegati = new FlowLayoutPanel();
-            this.panel1 = new Panel();
-            this.button1 = new Button();
+            this.panelPagine = new Panel();
+            this.buttonPaginaPrecedente = new Button();
             this.lblPage = new Label();
-            this.button2 = new Button();
+            this.buttonPaginaSuccessiva = new Button();
             this.panelFiltri = new Panel();
             this.groupBoxData = new GroupBox();
             this.checkBoxDataApplica = new CheckBox();
@@ -79,7 +79,7 @@ namespace GestioneAllegati
             this.toolStripButtonLarghezza = new ToolStripButton();
             this.toolStripSeparator2 = new ToolStripSeparator();
             this.toolStripButtonRuotaAntiorario = new ToolStripButton();
-            this.toolStripButtonButtonOrario = new ToolStripButton();
+            this.toolStripButtonRuotaOrario = new ToolStripButton();
             this.toolStripSeparator6 = new ToolStripSeparator();
             this.toolStripLabel1 = new ToolStripLabel();
             this.statusStripBottom = new StatusStrip();
@@ -87,7 +87,7 @@ namespace GestioneAllegati
             this.toolStrip1 = new ToolStrip();
             this.toolStripDropDownButtonNew = new ToolStripDropDownButton();
             this.nuovoToolStripMenuItem = new ToolStripMenuItem();
-            this.daSannerToolStripMenuItem = new ToolStripMenuItem();
+            this.daScannerToolStripMenuItem = new ToolStripMenuItem();
             this.toolStripSeparator3 = new ToolStripSeparator();
             this.toolStripButtonStampa = new ToolStripButton();
             this.toolStripButtonExport = new ToolStripButton();
@@ -109,7 +109,7 @@ namespace GestioneAllegati
             this.panelAzioniNota.SuspendLayout();
             this.panelTopLeft.SuspendLayout();
             this.panelLeft.SuspendLayout();
-            this.panel1.SuspendLayout();
+            this.panelPagine.SuspendLayout();
             this.panelFiltri.SuspendLayout();
             this.groupBoxData.SuspendLayout();
             this.groupBoxFiltriCloud.SuspendLayout();
@@ -275,7 +275,7 @@ namespace GestioneAllegati
             // panelLeft
             // 
             this.panelLeft.Controls.Add(this.flowLayoutPanelAllegati);
-            this.panelLeft.Controls.Add(this.panel1);
+            this.panelLeft.Controls.Add(this.panelPagine);
             this.panelLeft.Controls.Add(this.panelFiltri);
             this.panelLeft.Dock = DockStyle.Left;
             this.panelLeft.Location = new Point(0, 25);
@@ -295,26 +295,26 @@ namespace GestioneAllegati
             this.flowLayoutPanelAllegati.TabIndex = 1;
             this.flowLayoutPanelAllegati.WrapContents = false;
             // 
-            // panel1
+            // panelPagine
             // 
-            this.panel1.Controls.Add(this.button1);
-            this.panel1.Controls.Add(this.lblPage);
-            this.panel1.Controls.Add(this.button2);
-            this.panel1.Dock = DockStyle.Bottom;
-            this.panel1.Location = new Point(0, 659);
-            this.panel1.Name = "panel1";
-            this.panel1.Size = new Size(300, 34);
-            this.panel1.TabIndex = 2;
+            this.panelPagine.Controls.Add(this.buttonPaginaPrecedente);
+            this.panelPagine.Controls.Add(this.lblPage);
+            this.panelPagine.Controls.Add(this.buttonPaginaSuccessiva);
+            this.panelPagine.Dock = DockStyle.Bottom;
+            this.panelPagine.Location = new Point(0, 659);
+            this.panelPagine.Name = "panelPagine";
+            this.panelPagine.Size = new Size(300, 34);
+            this.panelPagine.TabIndex = 2;
             // 
-            // button1
+            // buttonPaginaPrecedente
             // 
-            this.button1.Location = new Point(6, 4);
-            this.button1.Name = "button1";
-            this.button1.Size = new Size(40, 26);
-            this.button1.TabIndex = 0;
-            this.button1.Text = "<";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new EventHandler(this.button1_Click);
+            this.buttonPaginaPrecedente.Location = new Point(6, 4);
+            this.buttonPaginaPrecedente.Name = "buttonPaginaPrecedente";
+            this.buttonPaginaPrecedente.Size = new Size(40, 26);
+            this.buttonPaginaPrecedente.TabIndex = 0;
+            this.buttonPaginaPrecedente.Text = "<";
+            this.buttonPaginaPrecedente.UseVisualStyleBackColor = true;
+            this.buttonPaginaPrecedente.Click += new EventHandler(this.buttonPaginaPrecedente_Click);
             // 
             // lblPage
             // 
@@ -325,15 +325,15 @@ namespace GestioneAllegati
             this.lblPage.TabIndex = 1;
             this.lblPage.Text = "1 di 1";
             // 
-            // button2
+            // buttonPaginaSuccessiva
             // 
-            this.button2.Location = new Point(130, 4);
-            this.button2.Name = "button2";
-            this.button2.Size = new Size(40, 26);
-            this.button2.TabIndex = 2;
-            this.button2.Text = ">";
-            this.button2.UseVisualStyleBackColor = true;
-            this.button2.Click += new EventHandler(this.button2_Click);
+            this.buttonPaginaSuccessiva.Location = new Point(130, 4);
+            this.buttonPaginaSuccessiva.Name = "buttonPaginaSuccessiva";
+            this.buttonPaginaSuccessiva.Size = new Size(40, 26);
+            this.buttonPaginaSuccessiva.TabIndex = 2;
+            this.buttonPaginaSuccessiva.Text = ">";
+            this.buttonPaginaSuccessiva.UseVisualStyleBackColor = true;
+            this.buttonPaginaSuccessiva.Click += new EventHandler(this.buttonPaginaSuccessiva_Click);
             // 
             // panelFiltri
             // 
@@ -647,7 +647,7 @@ namespace GestioneAllegati
             this.toolStripButtonLarghezza,
             this.toolStripSeparator2,
             this.toolStripButtonRuotaAntiorario,
-            this.toolStripButtonButtonOrario,
+            this.toolStripButtonRuotaOrario,
             this.toolStripSeparator6,
             this.toolStripLabel1});
             this.toolStripDocument.Location = new Point(0, 0);
@@ -727,13 +727,13 @@ namespace GestioneAllegati
             this.toolStripButtonRuotaAntiorario.Text = "Ruota a sinistra";
             this.toolStripButtonRuotaAntiorario.Click += new EventHandler(this.toolStripButtonRuotaAntiorario_Click);
             // 
-            // toolStripButtonButtonOrario
+            // toolStripButtonRuotaOrario
             // 
-            this.toolStripButtonButtonOrario.DisplayStyle = ToolStripItemDisplayStyle.Text;
-            this.toolStripButtonButtonOrario.Name = "toolStripButtonButtonOrario";
-            this.toolStripButtonButtonOrario.Size = new Size(91, 22);
-            this.toolStripButtonButtonOrario.Text = "Ruota a destra";
-            this.toolStripButtonButtonOrario.Click += new EventHandler(this.toolStripButtonButtonOrario_Click);
+            this.toolStripButtonRuotaOrario.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            this.toolStripButtonRuotaOrario.Name = "toolStripButtonRuotaOrario";
+            this.toolStripButtonRuotaOrario.Size = new Size(91, 22);
+            this.toolStripButtonRuotaOrario.Text = "Ruota a destra";
+            this.toolStripButtonRuotaOrario.Click += new EventHandler(this.toolStripButtonRuotaOrario_Click);
             // 
             // toolStripSeparator6
             // 
@@ -785,7 +785,7 @@ namespace GestioneAllegati
             this.toolStripDropDownButtonNew.DisplayStyle = ToolStripItemDisplayStyle.Text;
             this.toolStripDropDownButtonNew.DropDownItems.AddRange(new ToolStripItem[] {
             this.nuovoToolStripMenuItem,
-            this.daSannerToolStripMenuItem});
+            this.daScannerToolStripMenuItem});
             this.toolStripDropDownButtonNew.Name = "toolStripDropDownButtonNew";
             this.toolStripDropDownButtonNew.Size = new Size(52, 22);
             this.toolStripDropDownButtonNew.Text = "Nuovo";
@@ -797,12 +797,12 @@ namespace GestioneAllegati
             this.nuovoToolStripMenuItem.Text = "Da file...";
             this.nuovoToolStripMenuItem.Click += new EventHandler(this.nuovoToolStripMenuItem_Click);
             // 
-            // daSannerToolStripMenuItem
+            // daScannerToolStripMenuItem
             // 
-            this.daSannerToolStripMenuItem.Name = "daSannerToolStripMenuItem";
-            this.daSannerToolStripMenuItem.Size = new Size(150, 22);
-            this.daSannerToolStripMenuItem.Text = "Da scanner...";
-            this.daSannerToolStripMenuItem.Click += new EventHandler(this.daSannerToolStripMenuItem_Click);
+            this.daScannerToolStripMenuItem.Name = "daScannerToolStripMenuItem";
+            this.daScannerToolStripMenuItem.Size = new Size(150, 22);
+            this.daScannerToolStripMenuItem.Text = "Da scanner...";
+            this.daScannerToolStripMenuItem.Click += new EventHandler(this.daScannerToolStripMenuItem_Click);
             // 
             // toolStripSeparator3
             // 
@@ -919,8 +919,8 @@ namespace GestioneAllegati
             this.panelTopLeft.ResumeLayout(false);
             this.panelTopLeft.PerformLayout();
             this.panelLeft.ResumeLayout(false);
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
+            this.panelPagine.ResumeLayout(false);
+            this.panelPagine.PerformLayout();
             this.panelFiltri.ResumeLayout(false);
             this.groupBoxData.ResumeLayout(false);
             this.groupBoxData.PerformLayout();

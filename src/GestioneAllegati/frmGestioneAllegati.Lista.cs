@@ -59,7 +59,7 @@ namespace GestioneAllegati
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void buttonPaginaPrecedente_Click(object sender, EventArgs e)
         {
             if (currentPage > 1)
             {
@@ -68,7 +68,7 @@ namespace GestioneAllegati
             }
         }
 
-        private void button2_Click(object sender, EventArgs e)
+        private void buttonPaginaSuccessiva_Click(object sender, EventArgs e)
         {
             if (currentPage < totalpages)
             {

@@ -296,7 +296,7 @@ namespace GestioneAllegati
             Ruota(-90);
         }
 
-        private void toolStripButtonButtonOrario_Click(object sender, EventArgs e)
+        private void toolStripButtonRuotaOrario_Click(object sender, EventArgs e)
         {
             Ruota(90);
         }

@@ -87,7 +87,7 @@ namespace GestioneAllegati
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripSeparator toolStripSeparator2;
         private ToolStripButton toolStripButtonRuotaAntiorario;
-        private ToolStripButton toolStripButtonButtonOrario;
+        private ToolStripButton toolStripButtonRuotaOrario;
         private Button buttonSalvaNota;
         private TextBox textBoxNota;
         private Panel panelTopLeft;
@@ -99,7 +99,7 @@ namespace GestioneAllegati
         private ToolStrip toolStrip1;
         private ToolStripDropDownButton toolStripDropDownButtonNew;
         private ToolStripMenuItem nuovoToolStripMenuItem;
-        private ToolStripMenuItem daSannerToolStripMenuItem;
+        private ToolStripMenuItem daScannerToolStripMenuItem;
         private ToolStripSeparator toolStripSeparator3;
         private ToolStripButton toolStripButtonImpostazioni;
         private ToolStripSeparator toolStripSeparator4;
@@ -139,7 +139,7 @@ namespace GestioneAllegati
         private Button buttonSelectAll;
         private Button buttonDeselezionaTutto;
         private ToolStripSeparator toolStripSeparator6;
-        private Panel panel1;
+        private Panel panelPagine;
         private PdfRenderer pdfRenderer1;
         private ToolStripButton toolStripApriDef;
         private Panel panelBottomSearch;
@@ -152,8 +152,8 @@ namespace GestioneAllegati
         private ContextMenuStrip pdfViewerContextMenu;
         private ToolStripMenuItem copyToolStripMenuItem;
         private ctrlUnknownType ctrlUnknownType1;
-        private Button button1;
-        private Button button2;
+        private Button buttonPaginaPrecedente;
+        private Button buttonPaginaSuccessiva;
         private Label lblPage;
 
         public frmGestioneAllegati()

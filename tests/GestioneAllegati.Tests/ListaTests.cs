@@ -63,7 +63,7 @@ namespace GestioneAllegati.Tests
                 Riquadri(form).Take(2).Cast<ICtrlFile>().ToList().ForEach(c => c.Selezionato = true);
                 Assert.Equal("(Allegati selezionati: 2)", Ambiente.Campo<Label>(form, "labelNumSelezionati").Text);
                 Assert.True(Ambiente.Campo<Button>(form, "buttonDelete").Enabled);
-                Ambiente.Invoca(form, "button2_Click", null, EventArgs.Empty);
+                Ambiente.Invoca(form, "buttonPaginaSuccessiva_Click", null, EventArgs.Empty);
                 Assert.Equal("2 di 2", pagina.Text);
                 Assert.Equal(new[] { "serie_5.txt", "serie_4.txt", "serie_3.txt", "serie_2.txt", "serie_1.txt" },
                     Riquadri(form).Cast<ICtrlFile>().Select(c => c.Allegato.AllegatoOriginario.NomeFile));
@@ -119,7 +119,7 @@ namespace GestioneAllegati.Tests
             // dalla pagina 2 del paziente la scelta di un fascicolo riparte dalla prima pagina
             using (Form form = Apri("P005"))
             {
-                Ambiente.Invoca(form, "button2_Click", null, EventArgs.Empty);
+                Ambiente.Invoca(form, "buttonPaginaSuccessiva_Click", null, EventArgs.Empty);
                 Timer timer = new Timer { Interval = 100 };
                 timer.Tick += (s, e) =>
                 {

@@ -144,7 +144,7 @@ namespace GestioneAllegati.Tests
                 Ambiente.Invoca(form, "toolStripTextBoxZoom_KeyDown", null, new KeyEventArgs(Keys.Enter));
                 Assert.Equal(150f, viewer.Zoom);
                 Assert.Equal("150", casella.Text);
-                premi("toolStripButtonButtonOrario_Click");
+                premi("toolStripButtonRuotaOrario_Click");
                 premi("toolStripButtonRuotaAntiorario_Click");
                 premi("toolStripButtonRuotaAntiorario_Click");
                 Assert.Equal(270, viewer.Rotazione);
@@ -183,7 +183,7 @@ namespace GestioneAllegati.Tests
 
                 form.GetType().GetField("oldmode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, true);
                 Clicca(form, "emocromo.pdf", "ctrlPdfReader1");
-                premi("toolStripButtonButtonOrario_Click");
+                premi("toolStripButtonRuotaOrario_Click");
                 Assert.Equal(90, Ambiente.Campo<ctrlPdfReader>(form, "ctrlPdfReader1").Renderer.Rotazione);
                 form.Close();
             }

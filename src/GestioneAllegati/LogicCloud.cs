@@ -72,7 +72,7 @@ namespace GestioneAllegati
         /// <summary>
         /// Paziente loggato
         /// </summary>
-        private IPaziente loggatoPaziente;
+        private IPaziente pazienteLoggato;
         /// <summary>
         /// Libreria cloud
         /// </summary>
@@ -381,7 +381,7 @@ namespace GestioneAllegati
 
             if (changeCloudStatus)
             {
-                this.loggatoPaziente = pazienteInVisita;
+                this.pazienteLoggato = pazienteInVisita;
             }
             //Se il cloud è abilitato
             if (this.cloudEnabled)
@@ -460,7 +460,7 @@ namespace GestioneAllegati
         /// </summary>
         /// <param name="strAllegato"></param>
         /// <param name="id"></param>
-        internal string UploadDocument(MemoryStream strAllegato, String id, String nota, String nomeConEstrensione, String titolo)
+        internal string UploadDocument(MemoryStream strAllegato, String id, String nota, String nomeConEstensione, String titolo)
         {
             if (logger.IsDebugEnabled)
             {
@@ -472,7 +472,7 @@ namespace GestioneAllegati
                 return null;
             }
 
-            return this.UploadDocument(strAllegato, id, nota, nomeConEstrensione, titolo, this.loggatoPaziente.IdMw.IdStr);
+            return this.UploadDocument(strAllegato, id, nota, nomeConEstensione, titolo, this.pazienteLoggato.IdMw.IdStr);
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace GestioneAllegati
         /// </summary>
         /// <param name="strAllegato"></param>
         /// <param name="id"></param>
-        internal string UploadDocument(MemoryStream strAllegato, String id, String nota, String nomeConEstrensione, String titolo, string codicePaziente)
+        internal string UploadDocument(MemoryStream strAllegato, String id, String nota, String nomeConEstensione, String titolo, string codicePaziente)
         {
             if (logger.IsDebugEnabled)
             {
@@ -503,16 +503,16 @@ namespace GestioneAllegati
                         String hexPatientCode = codicePaziente.StringToHex();
                         String hexDocCode = id.StringToHex();
 
-                        doc = this.libCloud.PutDocumentByte(hexPatientCode, hexDocCode, this.medicoLoggato.IdMw.IdStr, strAllegato.ToArray(), nomeConEstrensione, titolo, nota);
+                        doc = this.libCloud.PutDocumentByte(hexPatientCode, hexDocCode, this.medicoLoggato.IdMw.IdStr, strAllegato.ToArray(), nomeConEstensione, titolo, nota);
 
                     }
                     else if (strAllegato.Length >= this.maxSize)
                     {
-                        logger.Error("L'allegato '" + nomeConEstrensione + "' non è stato inviato: eccede la massima dimensione consentita");
+                        logger.Error("L'allegato '" + nomeConEstensione + "' non è stato inviato: eccede la massima dimensione consentita");
                     }
                     else
                     {
-                        logger.Error("L'allegato '" + nomeConEstrensione + "' non è stato inviato. Il file è vuoto.");
+                        logger.Error("L'allegato '" + nomeConEstensione + "' non è stato inviato. Il file è vuoto.");
                     }
                 }
                 catch (Exception ex)
@@ -529,7 +529,7 @@ namespace GestioneAllegati
         /// </summary>
         /// <param name="strAllegato"></param>
         /// <param name="id"></param>
-        internal string ChangePatientAndUpload(IPaziente paz, MemoryStream strAllegato, String id, String nota, String nomeConEstrensione, String titolo)
+        internal string ChangePatientAndUpload(IPaziente paz, MemoryStream strAllegato, String id, String nota, String nomeConEstensione, String titolo)
         {
             if (logger.IsDebugEnabled)
             {
@@ -547,11 +547,11 @@ namespace GestioneAllegati
                 bool inviaAllegato = true;
                 bool patientDaCambiare = false;
 
-                if (loggatoPaziente == null)
+                if (pazienteLoggato == null)
                 {
                     patientDaCambiare = true;
                 }
-                else if (paz.CodiceFiscale != this.loggatoPaziente.CodiceFiscale)
+                else if (paz.CodiceFiscale != this.pazienteLoggato.CodiceFiscale)
                 {
                     patientDaCambiare = true;
                     if (string.IsNullOrEmpty(paz.CodiceFiscale))
@@ -576,8 +576,8 @@ namespace GestioneAllegati
                 }
                 if (inviaAllegato)
                 {
-                    this.loggatoPaziente = paz;
-                    doc = this.UploadDocument(strAllegato, id, nota, nomeConEstrensione, titolo, paz.IdMw.IdStr);
+                    this.pazienteLoggato = paz;
+                    doc = this.UploadDocument(strAllegato, id, nota, nomeConEstensione, titolo, paz.IdMw.IdStr);
                 }
             }
             return doc;
@@ -832,7 +832,7 @@ namespace GestioneAllegati
                 {
                     if (this.medicoTitolare != null && !string.IsNullOrEmpty(this.medicoTitolare.CodiceFiscale))
                     {
-                        allegati = this.libCloud.GetPatientDocuments(this.medicoTitolare.CodiceFiscale, loggatoPaziente.CodiceFiscale);
+                        allegati = this.libCloud.GetPatientDocuments(this.medicoTitolare.CodiceFiscale, pazienteLoggato.CodiceFiscale);
                     }
                 }
             }
@@ -852,7 +852,7 @@ namespace GestioneAllegati
         {
             if (logger.IsDebugEnabled)
             {
-                logger.Debug("GestioneAllegati.LogicEncryption.VerificaSyncRegistryKey");
+                logger.Debug("GestioneAllegati.LogicCloud.VerificaSyncRegistryKey");
             }
 
             bool v = false;

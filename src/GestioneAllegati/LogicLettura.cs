@@ -54,7 +54,7 @@ using Beans.Interface;
             try {
                 List<Allegato> allegati = GetAllegatiPaziente(codicePaziente);
                 List<Allegato> fascicoli = GetFascicoliPaziente(codicePaziente);
-                estesi = this.trasformaInExtendendEOrdina(allegati, fascicoli);
+                estesi = this.trasformaInExtendedEOrdina(allegati, fascicoli);
             } catch (Exception ex) {
                 logger.Error(ex);
             }
@@ -284,16 +284,16 @@ using Beans.Interface;
         /// <param name="allegati">Lista di allegati recuperati da IDEA</param>
         /// <param name="fascicoli">Lista di fascicoli recuperati da IDEA</param>
         /// <returns>Lista di allegati estesi ordinati per data di inserimento</returns>
-        private List<Tipi.ExtendedAttachment> trasformaInExtendendEOrdina(List<Allegato> allegati, List<Allegato> fascicoli)
+        private List<Tipi.ExtendedAttachment> trasformaInExtendedEOrdina(List<Allegato> allegati, List<Allegato> fascicoli)
         {
             if (logger.IsDebugEnabled)
-                logger.Debug("GestioneAllegati.LogicLettura.trasformaInExtendendEOrdina");
+                logger.Debug("GestioneAllegati.LogicLettura.trasformaInExtendedEOrdina");
 
             try
             {
                 Dictionary<string, Tipi.ExtendedAttachment> allegatiUnivoci = new Dictionary<string, Tipi.ExtendedAttachment>();
 
-                List<Tipi.ExtendedAttachment> extendedAlelgati = new List<Tipi.ExtendedAttachment>();
+                List<Tipi.ExtendedAttachment> extendedAllegati = new List<Tipi.ExtendedAttachment>();
                 // Recupero il path di partenza per trovare gli allegati su file system
                 string mainPath = logicUtils.GetMainPath();
                 // Recupero lo storico dei path salvati a cui i documenti potrebbero riferirsi
@@ -312,7 +312,7 @@ using Beans.Interface;
                                 if (CheckDictionaryDuplicati(allegatiUnivoci, ext) == true)
                                 {
                                     ext.FirstOfTheGroup = true;
-                                    extendedAlelgati.Add(ext);
+                                    extendedAllegati.Add(ext);
                                 }
                             }
                         }
@@ -326,7 +326,7 @@ using Beans.Interface;
                 // Eseguo prima un ordinamente per data inserimento cosi avro gia delle sottoliste di fascicoli/documenti a parità di 
                 //id paziente, riferimento e id
                 try {
-                    extendedAlelgati.Sort(delegate(Tipi.ExtendedAttachment e1, Tipi.ExtendedAttachment e2)
+                    extendedAllegati.Sort(delegate(Tipi.ExtendedAttachment e1, Tipi.ExtendedAttachment e2)
                     {
                         if (e1 != null && e2 != null)
                         {
@@ -386,10 +386,10 @@ using Beans.Interface;
                         {
                             Tipi.ExtendedAttachment ext = TrovaSuFileSystem(allegati[i], mainPath, paths);
                             ext = TrovaRiferimenti(ext);
-                            int indexFascicoloOAllegatoTrovato = checkFascicolo(extendedAlelgati, ext);
+                            int indexFascicoloOAllegatoTrovato = checkFascicolo(extendedAllegati, ext);
                             if (indexFascicoloOAllegatoTrovato != -1)
                             {
-                                if (indexFascicoloOAllegatoTrovato == extendedAlelgati.Count + 1)
+                                if (indexFascicoloOAllegatoTrovato == extendedAllegati.Count + 1)
                                 {
                                     sposta.Add(ext);
                                 }
@@ -397,7 +397,7 @@ using Beans.Interface;
                                 {
                                     if (CheckDictionaryDuplicati(allegatiUnivoci, ext) == true)
                                     {
-                                        extendedAlelgati.Insert(indexFascicoloOAllegatoTrovato, ext);
+                                        extendedAllegati.Insert(indexFascicoloOAllegatoTrovato, ext);
                                     }
                                 }
                             }
@@ -411,16 +411,16 @@ using Beans.Interface;
                     for (int z = 0; z < sposta.Count; z++)
                     {
                         try {
-                            int indexFascicoloOAllegatoTrovato = checkFascicolo(extendedAlelgati, sposta[z]);
+                            int indexFascicoloOAllegatoTrovato = checkFascicolo(extendedAllegati, sposta[z]);
                             if (indexFascicoloOAllegatoTrovato != -1)
                             {
-                                if (indexFascicoloOAllegatoTrovato == extendedAlelgati.Count + 1)
+                                if (indexFascicoloOAllegatoTrovato == extendedAllegati.Count + 1)
                                 {
-                                    indexFascicoloOAllegatoTrovato = extendedAlelgati.Count;
+                                    indexFascicoloOAllegatoTrovato = extendedAllegati.Count;
                                 }
                                 if (CheckDictionaryDuplicati(allegatiUnivoci, sposta[z]) == true)
                                 {
-                                    extendedAlelgati.Insert(indexFascicoloOAllegatoTrovato, sposta[z]);
+                                    extendedAllegati.Insert(indexFascicoloOAllegatoTrovato, sposta[z]);
                                 }
                             }
                         } catch (Exception ex) {
@@ -428,7 +428,7 @@ using Beans.Interface;
                         }
                     }
                 }
-                return extendedAlelgati;
+                return extendedAllegati;
             }
             catch (Exception ex) {
                 logger.Error(ex);
@@ -462,7 +462,7 @@ using Beans.Interface;
                         break;
                     }
                 }
-                estesi = this.trasformaInExtendendEOrdina(allegati, new List<Allegato>{ fascicolo });
+                estesi = this.trasformaInExtendedEOrdina(allegati, new List<Allegato>{ fascicolo });
             }
             catch (Exception ex)
             {

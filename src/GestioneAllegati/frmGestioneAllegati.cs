@@ -222,7 +222,7 @@ namespace GestioneAllegati
                 medicoLoggato = medico;
                 Inizializza();
                 current_modo = modobatch;
-                logger.Info("Avvio della ciFratura in background degli allegati presenti");
+                logger.Info("Avvio della cifratura in background degli allegati presenti");
                 this.cloudLogica.SetMedicoLoggato(medicoLoggato);
                 this.cloudLogica.setMedicoTitolare(medicoLoggato);
                 this.cloudLogica.SetUserFolder(true);
@@ -342,15 +342,15 @@ namespace GestioneAllegati
             Cursor = Cursors.Default;
         }
 
-        private IUser setTitolarePaziente(IUser loggedUser, string idPaziente, bool changeCloudStatus = true)
+        private IUser setTitolarePaziente(IUser loggedUser, string idTitolare, bool changeCloudStatus = true)
         {
             IUser titolare = null;
             String messageAskCreate = null;
             try
             {
-                if (idPaziente != loggedUser.IdMw.IdStr)
+                if (idTitolare != loggedUser.IdMw.IdStr)
                 {
-                    titolare = this.letturaDaDbLogica.Getuser(idPaziente);
+                    titolare = this.letturaDaDbLogica.Getuser(idTitolare);
                     messageAskCreate = "Il titolare del paziente (" + titolare.Cognome + " " + titolare.Nome + ")  non ha mai effettuato un invio, si desidera creare il suo spazio web?";
                 }
                 else
@@ -532,7 +532,7 @@ namespace GestioneAllegati
                 throw new IOException("Lo spazio su disco non è sufficiente per completare un'operazione");
             }
 
-            List<ExtendedAttachment> etdAtt = new List<ExtendedAttachment>();
+            List<ExtendedAttachment> allegatiSuDisco = new List<ExtendedAttachment>();
 
             foreach (var item in allegati)
             {
@@ -542,18 +542,18 @@ namespace GestioneAllegati
                     item.AllegatoOriginario = extData.AllegatoOriginario;
                     if (!string.IsNullOrEmpty(item.AllegatoOriginario.FullPathName))
                     {
-                        etdAtt.Add(item);
+                        allegatiSuDisco.Add(item);
                     }
                 }
                 else
                 {
-                    etdAtt.Add(item);
+                    allegatiSuDisco.Add(item);
                 }
             }
 
             string mainPath = logicUtils.GetMainPath();
             string backupFileName = $"BackupAllegati_{DateTime.Now:yyyyMMdd_HHmm}.zip";
-            CreatePasswordProtectedZip(etdAtt, System.IO.Path.Combine(mainPath, backupFileName), "BACKUP-ZIP-PASSWORD");
+            CreatePasswordProtectedZip(allegatiSuDisco, System.IO.Path.Combine(mainPath, backupFileName), "BACKUP-ZIP-PASSWORD");
         }
 
         public void CreatePasswordProtectedZip(List<ExtendedAttachment> allegati, string zipFilePath, string password)

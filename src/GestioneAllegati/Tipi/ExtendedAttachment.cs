@@ -14,7 +14,7 @@ namespace GestioneAllegati.Tipi
 		private Accertamento acc;
 		private SOVP descrizione;
 		private Certificato certificato;
-		private PianoTerapeutico conc;
+		private PianoTerapeutico piano;
 		private Concessione concessione;
 		private bool isFiglio = false;
 		private long fileSize = 0;
@@ -94,11 +94,11 @@ namespace GestioneAllegati.Tipi
         {
             get
             {
-                return conc;
+                return piano;
             }
             set
             {
-                conc = value;
+                piano = value;
             }
         }
         public Concessione ConcessioneRelativa
@@ -166,7 +166,7 @@ namespace GestioneAllegati.Tipi
 			get { return extension; }
 		}
 		
-		public ExtendedAttachment(Allegato a, String path1, List<string> paths)
+		public ExtendedAttachment(Allegato a, String mainPath, List<string> paths)
 		{
             all = a;
             if (!string.IsNullOrEmpty(a.NomeFile))
@@ -176,7 +176,7 @@ namespace GestioneAllegati.Tipi
                 {
                     extension = a.NomeFile.Substring(indexExtension + 1);
                     tipo = AllegatiUtils.ClassificaAllegato(extension);
-                    string path = AllegatiUtils.TrovaAllegato(a.NomeFile, path1, paths);
+                    string path = AllegatiUtils.TrovaAllegato(a.NomeFile, mainPath, paths);
                     if (!string.IsNullOrEmpty(path))
                     {
                         all.FullPathName = Path.Combine(path, a.NomeFile);

@@ -48,7 +48,7 @@ namespace GestioneAllegati
             }
             if (args[2] == "F")
             {
-                new frmGestioneAllegati(medico, (string)null, (string)null, "F");
+                new frmGestioneAllegati(medico, (string)null, null, "F");
                 return null;
             }
             IPaziente paziente = login.GetPaziente(args[2]);

@@ -26,7 +26,7 @@ namespace GestioneAllegati
         /// </summary>
         public LogicEncryption()
         {
-            cryptoAttachment = new CryptoAttachment(); ;
+            cryptoAttachment = new CryptoAttachment();
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace GestioneAllegati
                     cryptoAttachment.EncryptFile(fullPath, tempFile);
                 }
 
-                if (File.Exists(tempFile)&daCriptare)
+                if (File.Exists(tempFile) && daCriptare)
                 {
                     File.SetAttributes(fullPath, File.GetAttributes(fullPath) & ~FileAttributes.ReadOnly);
                     File.Copy(tempFile, fullPath, true);

@@ -334,7 +334,7 @@ using Beans.Interface;
                             {
                                 if (e2.DataVisualizzata != null)
                                 {
-                                    if (((DateTime)e1.DataVisualizzata) > ((DateTime)e2.DataVisualizzata))
+                                    if (e1.DataVisualizzata > e2.DataVisualizzata)
                                     {
                                         return -1;
                                     }
